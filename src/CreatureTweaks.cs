@@ -35,6 +35,7 @@ namespace SelraTor
             On.DaddyCorruption.EatenCreature.Update += ProtoEatUpdateHook;
             On.DaddyCorruption.Bulb.Update += ProtoBulbUpdateHook;
             On.DaddyCorruption.LittleLeg.Update += ProtoLegUpdateHook;
+            On.DaddyCorruption.BulbNibbleAtChunk += ProtoBulbNibbleHook;
 
             // For breakable Barnacles (from Watcher remix).
             if (!ZenveMex.IsModActive("Sewage_Water.BreakingBarnacles")) // Temporary fix for crashes involving another mod (Breaking Barnacles).

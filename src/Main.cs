@@ -123,6 +123,14 @@ public class Main : BaseUnityPlugin
         // General hooks
         PlayerTweaks.Initialize();
         CreatureTweaks.Initialize();
+        On.Player.SpearOnBack.ctor += TrioOverhaul.PlayerBackSpearConstructorHook;
+        On.Player.SpearOnBack.SpearToBack += TrioOverhaul.PlayerSpearToBackHook;
+        On.Player.SpearOnBack.SpearToHand += TrioOverhaul.PlayerSpearToHandHook;
+        On.Player.SpearOnBack.GraphicsModuleUpdated += TrioOverhaul.PlayerBackSpearGraphicsUpdateHook;
+        On.Player.SpearOnBack.Update += TrioOverhaul.PlayerBackSpearUpdateHook;
+        _ = new Hook(typeof(Player).GetProperty("CanPutSpearToBack").GetGetMethod(), (Func<Func<Player, bool>, Player, bool>)TrioOverhaul.PlayerCanPutSpearToBackHook);
+        _ = new Hook(typeof(Player).GetProperty("CanRetrieveSpearFromBack").GetGetMethod(), (Func<Func<Player, bool>, Player, bool>)TrioOverhaul.PlayerCanRetrieveSpearFromBackHook);
+        On.SeedCob.HitByWeapon += PopcornHitHook;
 
         //Rare spawns
         On.DangleFruit.ApplyPalette += RareSpawns.BlueFruitApplyPaletteHook;
@@ -168,6 +176,8 @@ public class Main : BaseUnityPlugin
         On.CentipedeGraphics.ApplyPalette += RareSpawns.CentipedeApplyPaletteHook;
         On.DropBugGraphics.ApplyPalette += RareSpawns.DropwigApplyPaletteHook;
         On.MirosBirdGraphics.ApplyPalette += RareSpawns.MirosBirdApplyPaletteHook;
+        On.SnailGraphics.ApplyPalette += RareSpawns.SnailApplyPaletteHook;
+        On.BigSpiderGraphics.ApplyPalette += RareSpawns.BigSpiderApplyPaletteHook;
 
         On.VultureGraphics.ctor += RareSpawns.VultureGraphicsConstructorHook;
         On.VultureGraphics.DrawSprites += RareSpawns.VultureDrawSpritesHook;
@@ -184,7 +194,8 @@ public class Main : BaseUnityPlugin
             (Func<Func<MouseGraphics, Color>, MouseGraphics, Color>)RareSpawns.LanternMouseEyeColorHook);
 
         //Cosmetics
-        On.PlayerGraphics.DrawSprites += FancyGraphics.PlayerDrawSpritesHook;
+        On.PlayerGraphics.DrawSprites += RareSpawns.PlayerDrawSpritesHook;
+        On.Player.NPCStats.ctor += RareSpawns.SlugcatNPCStatsConstructorHook;
 
         //Item tweaks
         ItemTweaks.Initialize();
@@ -205,6 +216,7 @@ public class Main : BaseUnityPlugin
 
         //World tweaks
         On.Room.Loaded += WorldTweaks.RoomLoadedHook;
+        On.GhostWorldPresence.SpawnGhost += WorldTweaks.GhostSpawnHook;
 
         IL.Watcher.WarpPoint.Update += WorldTweaks.WarpPointUpdateILHook;
 

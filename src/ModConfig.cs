@@ -582,8 +582,8 @@ public class ModConfig : OptionInterface
             // Draw the label in canvas
             tab.AddItems(label);
 
-            // Increment the position forward by the specified amount
-            checkBoxPos += length;
+            // Step to the next column: with the box and gap above, the column is length wide
+            checkBoxPos += length - (checkBoxSize + 0.25f * spacing);
         }
 
         // Reset the lists once done

@@ -379,8 +379,7 @@ namespace SelraTor
                     {
                         panelPosition = position
                     };
-                    // The returned vector is not stored, so position keeps its value.
-                    ZenveMex.IncrementVectorXY(position, 50f, 25f);
+                    ZenveMex.IncrementVectorXY(ref position, 50f, 25f);
                     self.effects.Add(effect);
 
                     clouds = (clouds >= 0.875f || permitLightning) ? clouds : 0.875f; //Necessary to make the sun appear

@@ -34,8 +34,8 @@ namespace SelraTor
 			On.Player.DeathByBiteMultiplier += BiteMultiplierHook;
 			On.Creature.Update += CreatureUpdateHook;
 			On.Creature.Violence += CreatureViolenceHook;
-			On.Lizard.Violence += LizardViolenceHook;
 			On.Creature.HypothermiaUpdate += HypothermiaUpdateHook;
+			On.PlayerGraphics.DrawSprites += PlayerGraphicsDrawSpritesHook;
 			new Hook(typeof(Player).GetProperty("PlaceKarmaFlower").GetGetMethod(), new Func<Func<Player, bool>, Player, bool>(PlayerPlaceKarmaFlowerHook));
 		}
 		public static void PlayerConstructorHook(On.Player.orig_ctor orig, Player self, AbstractCreature abstractCreature, World world)
@@ -561,6 +561,16 @@ namespace SelraTor
 				}
 			}
 			orig.Invoke(self);
+		}
+		// Draws Spearmaster's body and hips at the full width (1) the other slugcats are drawn with.
+		public static void PlayerGraphicsDrawSpritesHook(On.PlayerGraphics.orig_DrawSprites orig, PlayerGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
+		{
+			orig.Invoke(self, sLeaser, rCam, timeStacker, camPos);
+			if (Main.ThickSpearmaster && self.player.SlugCatClass == MoreSlugcatsEnums.SlugcatStatsName.Spear)
+			{
+				sLeaser.sprites[0].scaleX = 1f;
+				sLeaser.sprites[1].scaleX = 1f;
+			}
 		}
 		public static void HandlePlayerInput(Player player, KeyCode key, int targetPlayer)
 		{

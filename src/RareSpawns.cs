@@ -765,7 +765,7 @@ namespace SelraTor
             c.Emit(OpCodes.Ldarg_0);
             c.EmitDelegate<Func<VultureGrubGraphics, UnityEngine.Color>>(delegate (VultureGrubGraphics self)
             {
-                if (!Main.RareCreatures)
+                if (!Main.RareCreatures || !Main.SpawnShinyFood)
                 {
                     // Returns the same constant the game used, so with the feature off the patched
                     // code behaves as before.
@@ -1265,8 +1265,8 @@ namespace SelraTor
                     foreColor = RWCustom.Custom.HSL2RGB(RWCustom.Custom.Decimal(self.bug.hue + (self.bug.FireBug ? (EggBugGraphics.HUE_OFF) : 1.5f)), 1f, 0.66f);
                     antennaColor = RWCustom.Custom.HSL2RGB(RWCustom.Custom.Decimal(self.bug.hue + (self.bug.FireBug ? EggBugGraphics.HUE_OFF2 : 1f)), 1f, 0.66f);
                     self.blackColor = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);                
-                    // This copy of the palette struct gets the pale black, but the egg colours
-                    // below are built from the original palette.
+                    // This copy of the palette struct gets the pale black, and the egg colours below
+                    // are built from it.
                     nativePalette.blackColor = self.blackColor;
                 }
 
@@ -1286,11 +1286,11 @@ namespace SelraTor
                 if (self.bug.FireBug)
                 {
                     // Egg colours are rebuilt from the new hue, so the eggs follow the recolour.
-                    self.eggColors = EggBugGraphics.FireEggColors(palette, self.bug.hue, self.darkness);
+                    self.eggColors = EggBugGraphics.FireEggColors(nativePalette, self.bug.hue, self.darkness);
                 }
                 else
                 {
-                    self.eggColors = EggBugGraphics.EggColors(palette, self.bug.hue, self.darkness);
+                    self.eggColors = EggBugGraphics.EggColors(nativePalette, self.bug.hue, self.darkness);
                 }
 
                 for (int i = 0; i < 2; i++)
@@ -1573,7 +1573,7 @@ namespace SelraTor
                     {
                         (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors[j] = UnityEngine.Color.Lerp(color, color2, UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(3f, (float)((sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length - 1), (float)j), 2f) * 0.5f);
                     }
-                    sLeaser.sprites[self.EyeSprite(i, 1)].color = color;
+                    sLeaser.sprites[self.EyeSprite(i, 0)].color = color;
                     sLeaser.sprites[self.EyeSprite(i, 1)].color = color;
                     sLeaser.sprites[self.FlipperSprite(i)].color = color;
                     // Whisker gradients also start at vertex 3 and use a square-root curve, so the
@@ -2324,13 +2324,12 @@ namespace SelraTor
                 {
                     // A sine from 0 to π over the segments; the result is not used below.
                     float num3 = UnityEngine.Mathf.Sin((float)i / (float)(self.totalSecondarySegments - 1) * 3.1415927f);
-                    // The gold colour for voided centipedes is set here but replaced on the next
-                    // line, so the hue colour is what ends up shown.
+                    // Voided centipedes keep gold secondary segments; the others take the hue colour.
                     if (self.centipede.abstractCreature.IsVoided())
                     {
                         sLeaser.sprites[self.SecondarySegmentSprite(i)].color = UnityEngine.Color.Lerp(RainWorld.SaturatedGold, self.blackColor, UnityEngine.Mathf.Lerp(0.4f, 1f, self.darkness));
                     }
-                    sLeaser.sprites[self.SecondarySegmentSprite(i)].color = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(self.hue, 1f, 0.2f), self.blackColor, UnityEngine.Mathf.Lerp(0.4f, 1f, self.darkness));
+                    else sLeaser.sprites[self.SecondarySegmentSprite(i)].color = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(self.hue, 1f, 0.2f), self.blackColor, UnityEngine.Mathf.Lerp(0.4f, 1f, self.darkness));
                 }
                 for (int i = 0; i < self.owner.bodyChunks.Length; i++)
                 {

@@ -32,6 +32,7 @@ public class Slugsomnia
 
     // WEATHER PREFERENCES
     private static string PrefWeather => ModConfig.prefWeather.Value;
+    private static bool RainEnabled => ModConfig.rainEnabled.Value;
     private static bool SnowEnabled => ModConfig.snowEnabled.Value;
     private static bool HeatEnabled => ModConfig.heatEnabled.Value;
     private static bool StormEnabled => ModConfig.stormEnabled.Value;
@@ -97,16 +98,18 @@ public class Slugsomnia
             self.maxPreTimer <= 0)
         {
             overslept = true;
+            needRefresh = true;
 
             // Sunset is placed at a random point between 33% and 66% of the cycle. For example, a
             // cycle length of 24000 gives a value between 7920 and 15840.
             self.sunDownStartTime = (int) Mathf.Lerp(self.cycleLength * 0.33f, self.cycleLength * 0.66f, Random.value);
             
-            // Only these five names set a counter. Any other non-"random" value leaves
+            // Only these six names set a counter. Any other non-"random" value leaves
             // dayNightCounter at whatever the constructor set.
             if (WakeTime != "random") {
                 if (WakeTime == "afternoon") self.dayNightCounter = 1460;
                 else if (WakeTime == "evening") self.dayNightCounter = 1750;
+                else if (WakeTime == "sunset") self.dayNightCounter = 1845;
                 else if (WakeTime == "dusk") self.dayNightCounter = 1940;
                 else if (WakeTime == "twilight") self.dayNightCounter = 2290;
                 else if (WakeTime == "night") self.dayNightCounter = 2540;
@@ -123,6 +126,7 @@ public class Slugsomnia
         else
         {
             overslept = false;
+            needRefresh = false;
             Main.LogSource.LogInfo("EMERALD MOD: Woke up as normal");
         }
 
@@ -151,7 +155,7 @@ public class Slugsomnia
             if (Random.value < RareWeatherChance)
             {
                 // Rain (1) is never in this list. It only comes from the fallbacks below, which
-                // give snow in world type 3 and rain elsewhere.
+                // give snow in world type 3 and elsewhere rain, or no weather with rain off.
                 List<int> possibleTypes = new List<int>();
                 if (SnowEnabled && i != 2 && i != 3) 
                     possibleTypes.Add(2);
@@ -169,7 +173,7 @@ public class Slugsomnia
                     if (i == 3)
                         weatherType = 2;
                     else
-                        weatherType = 1;
+                        weatherType = RainEnabled ? 1 : 0;
                 }
                 else
                     weatherType = possibleTypes[Random.Range(0, possibleTypes.Count)];
@@ -179,7 +183,7 @@ public class Slugsomnia
 			    if (i == 3)
                     weatherType = 2;
                 else
-                    weatherType = 1;
+                    weatherType = RainEnabled ? 1 : 0;
             }
             }
         }
@@ -298,8 +302,8 @@ public class Slugsomnia
             return;
         }
 
-        // needRefresh is only cleared here. It makes the first camera redo its day/night lighting
-        // once.
+        // needRefresh is set when a cycle is overslept and cleared here. It makes the first camera
+        // redo its day/night lighting once.
         if (needRefresh)
         {
             self.game.cameras[0].dayNightNeedsRefresh = true;
@@ -1366,7 +1370,7 @@ public class Slugsomnia
         {
             bool noWeatherToggle = false;
             bool pastPaletteToggle = false;
-            string[] paletteArray = [];
+            string[] paletteArray = null;
             // The file is searched from the end, and the first match from the bottom wins. A MAIN
             // line below a room line therefore takes priority over it.
             for (int i = array.Length - 1; i >= 0; i--)

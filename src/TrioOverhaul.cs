@@ -263,9 +263,9 @@ namespace SelraTor
             if (self.increment)
             {
                 self.counter++;
-                // When the hold lasts past 20 ticks, drawing takes priority whenever any spear is
-                // on the back, and stashing happens only if the back is empty.
-                if (!ZenveMex.IsArrayEmpty(spears) && self.counter > 20)
+                // When the hold lasts past 20 ticks, a held spear is stashed while a slot is free;
+                // otherwise a spear on the back is drawn.
+                if (!ZenveMex.IsArrayEmpty(spears) && self.counter > 20 && (ZenveMex.IsArrayFull(spears) || !(self.owner.grasps[0]?.grabbed is Spear || self.owner.grasps[1]?.grabbed is Spear)))
                 {
                     self.SpearToHand(eu);
                     self.counter = 0;

@@ -138,6 +138,16 @@ namespace SelraTor
             orig.Invoke(self);
         }
 
+        /* With attunement on, an echo never activated spawns as if it had been; the karma requirement stays the game's */
+        public static bool GhostSpawnHook(On.GhostWorldPresence.orig_SpawnGhost orig, GhostWorldPresence.GhostID ghostID, int karma, int karmaCap, int ghostPreviouslyEncountered, bool playingAsRed)
+        {
+            if (Main.Attunement && ghostPreviouslyEncountered == 0)
+            {
+                ghostPreviouslyEncountered = 1;
+            }
+            return orig(ghostID, karma, karmaCap, ghostPreviouslyEncountered, playingAsRed);
+        }
+
         /* Hook that makes spear on the back that are not saved because they are in warp points dropped if used */
         public static void WarpPointUpdateILHook(ILContext context)
         {
@@ -148,12 +158,12 @@ namespace SelraTor
 
             // Emit
             curs.Index += 3;
-            // Runs the delegate right after the store, with the player pushed; the delegate is
-            // still called when the cast gave null.
+            // Runs the delegate right after the store, with the player pushed; the cast gives null
+            // for anything that is not a player, and the delegate then does nothing.
             curs.Emit(OpCodes.Ldloc, 23);
             curs.EmitDelegate<Action<Player>>((Player player) =>
             {
-                if (player.spearOnBack != null)
+                if (player?.spearOnBack != null)
                 {
                     player.spearOnBack.DropSpear();
                 }

@@ -198,10 +198,9 @@ namespace SelraTor
         }
         
         /// <summary>
-        /// Vector2 is a struct passed by value, so the changes to x and y stay inside this method
-        /// and the caller's vector is left as it was.
+        /// Moves the caller's vector by addX and addY.
         /// </summary>
-        public static void IncrementVectorXY(Vector2 vector, float addX, float addY)
+        public static void IncrementVectorXY(ref Vector2 vector, float addX, float addY)
         {
             vector.x += addX;
             vector.y += addY;
