@@ -8,7 +8,7 @@ using UnityEngine;
 public class GraphicsModule : IDrawable
 {
     public PhysicalObject owner;
-    public int spriteCount = 12;
+    public int spriteCount = 60;
 
     public GraphicsModule(PhysicalObject owner, bool internalContainers)
     {
@@ -527,6 +527,12 @@ public class BigSpiderGraphics : GraphicsModule
     public int FirstScaleSprite = 30;
 
     public BigSpider bug => owner as BigSpider;
+
+    public override void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
+    {
+        base.InitiateSprites(sLeaser, rCam);
+        for (int side = 0; side < 2; side++) sLeaser.sprites[MandibleSprite(side, 1)] = new CustomFSprite("pixel");
+    }
     public bool Spitter => bug.Template.type.value == "SpitterSpider";
     public bool Mother => bug.Template.type.value == "MotherSpider";
     public int MandibleSprite(int side, int part) => 1 + side * 2 + part;
