@@ -49,7 +49,7 @@ namespace SelraTor
 					// Dividing by BreathMultiplier scales the base value, e.g. a multiplier of 2
 					// turns 0.6 into 0.3. Monk is left at the game's value when the MMF
 					// breath-time option is on.
-					if (name == SlugcatStats.Name.Yellow && !MMF.cfgMonkBreathTime.Value) self.slugcatStats.lungsFac = 0.8f / Main.BreathMultiplier;
+					if (name == SlugcatStats.Name.Yellow) { if (!MMF.cfgMonkBreathTime.Value) self.slugcatStats.lungsFac = 0.8f / Main.BreathMultiplier; }
 					else if (name == MoreSlugcatsEnums.SlugcatStatsName.Rivulet) self.slugcatStats.lungsFac = 0.1f / Main.BreathMultiplier;
                     else if (name == MoreSlugcatsEnums.SlugcatStatsName.Slugpup) self.slugcatStats.lungsFac = 0.4f / Main.BreathMultiplier;
                     else self.slugcatStats.lungsFac = 0.6f / Main.BreathMultiplier;

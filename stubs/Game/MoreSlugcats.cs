@@ -50,11 +50,12 @@ namespace MoreSlugcats
         public static Configurable<bool> cfgClimbingGrip = new Configurable<bool>(null, "cfgClimbingGrip", false, null);
     }
 
-    public class FireEgg : Weapon
+    public class FireEgg : PlayerCarryableItem
     {
+        public Creature thrownBy;
         public int activeCounter;
 
-        public FireEgg(AbstractPhysicalObject abstractPhysicalObject, World world) : base(abstractPhysicalObject, world)
+        public FireEgg(AbstractPhysicalObject abstractPhysicalObject, World world) : base(abstractPhysicalObject)
         {
         }
     }
