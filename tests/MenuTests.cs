@@ -42,4 +42,17 @@ public class MenuTests
         Assert.Equal(values.OrderBy(v => v), box.itemList.Select(i => i.name).OrderBy(v => v));
         Assert.Equal(values.Length, box.itemList.Select(i => i.name).Distinct().Count());
     }
+
+    [Fact]
+    public void CheckBoxColumnsAre160WideAndStayInsideTheRow()
+    {
+        OpTab tweaks = OpenMenu().Tabs[0];
+        foreach (var row in tweaks.items.OfType<OpCheckBox>().GroupBy(b => b.pos.y).Where(r => r.Count() > 1))
+        {
+            float[] xs = row.Select(b => b.pos.x).OrderBy(x => x).ToArray();
+            for (int i = 1; i < xs.Length; i++) Assert.Equal(160f, xs[i] - xs[i - 1], 3);
+        }
+        foreach (OpLabel label in tweaks.items.OfType<OpLabel>().Where(l => tweaks.items.OfType<OpCheckBox>().Any(b => b.pos.y + 3f == l.pos.y)))
+            Assert.True(label.pos.x + label.size.x <= 550f, label.text);
+    }
 }

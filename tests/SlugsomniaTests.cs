@@ -326,6 +326,34 @@ public class SlugsomniaTests : IDisposable
         Assert.Equal(expected, game.room.roomSettings.BkgDroneVolume, 4);
     }
 
+    [Fact]
+    public void AnOversleptCycleRefreshesTheFirstCameraOnceWhenARoomIsViewed()
+    {
+        Set(ModConfig.nightChance, 1f);
+        var game = new Game();
+        Cycle(game);
+        game.game.cameras = new[] { new RoomCamera(game.game, 0) };
+        game.room.NowViewed();
+        Assert.True(game.game.cameras[0].dayNightNeedsRefresh);
+        game.game.cameras[0].dayNightNeedsRefresh = false;
+        game.room.NowViewed();
+        Assert.False(game.game.cameras[0].dayNightNeedsRefresh);
+    }
+
+    [Fact]
+    public void ARegionFileWithoutTheRoomOrMainLineLeavesThePalettesAndTheRoomLoads()
+    {
+        Set(ModConfig.nightChance, 1f);
+        WriteFile("world/SU/slugsomnia.txt", "SU_OTHER : 1, 2, 3");
+        var game = new Game();
+        Cycle(game);
+        game.game.cameras = new[] { new RoomCamera(game.game, 0) };
+        game.room.roomSettings.Palette = 7;
+        game.room.NowViewed();
+        Assert.Equal(7, game.room.roomSettings.Palette);
+        Assert.True(game.room.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.DayNight) > 0f);
+    }
+
     // --- IL hooks ---
 
     private static readonly MethodReference RoomGetter = new MethodReference("get_room", Cil.Type<Room>(), Cil.Type<RoomCamera>()) { HasThis = true };

@@ -328,6 +328,7 @@ public class RoomSettings
         {
             self.name = n;
             self.game = g;
+            if (!t) self.parent = new RoomSettings(r, n, reg, true, false, tl, g);
         })(this, room, name, region, template, firstTemplate, timelinePoint, game);
     }
 
