@@ -71,4 +71,58 @@ public class ShinyTests
             Assert.Equal(GameBlue, Paint(game, new DangleFruit(game.Item(3))));
         }
     }
+
+    private static readonly RoomPalette Dusk = new RoomPalette { blackColor = new Color(0.1f, 0.1f, 0.1f), skyColor = new Color(0.5f, 0.6f, 0.9f), fogColor = Color.gray };
+
+    private static RoomCamera.SpriteLeaser Shine(Game game, GraphicsModule graphics, string chanceKind)
+    {
+        var rCam = new RoomCamera(game.game, 0);
+        using (Host.Set(ModConfig.rareCreatures, true))
+        using (Host.Set(ModConfig.shinyCreatures, true))
+        using (Host.Set(chanceKind == "albino" ? ModConfig.shinyAlbinoChance : ModConfig.shinyColorfulChance, 1f))
+        {
+            var sLeaser = new RoomCamera.SpriteLeaser(graphics, rCam);
+            graphics.ApplyPalette(sLeaser, rCam, Dusk);
+            return sLeaser;
+        }
+    }
+
+    [Fact]
+    public void AVoidedCentipedeKeepsGoldSecondarySegments()
+    {
+        var game = new Game();
+        var centipede = new Centipede(game.Creature(new CreatureTemplate.Type("Centipede"), 5), game.world);
+        centipede.abstractCreature.voided = true;
+        var graphics = new CentipedeGraphics(centipede);
+        RoomCamera.SpriteLeaser sLeaser = Shine(game, graphics, "colorful");
+        Color gold = Color.Lerp(RainWorld.SaturatedGold, graphics.blackColor, 0.4f);
+        for (int i = 0; i < graphics.totalSecondarySegments; i++) Assert.Equal(gold, sLeaser.sprites[graphics.SecondarySegmentSprite(i)].color);
+    }
+
+    [Fact]
+    public void AnAlbinoEggBugsEggsFadeToItsPaleBody()
+    {
+        var game = new Game();
+        var bug = new EggBug(game.Creature(new CreatureTemplate.Type("EggBug"), 6), game.world);
+        var graphics = new EggBugGraphics(bug) { darkness = 1f };
+        Shine(game, graphics, "albino");
+        Assert.NotEqual(Dusk.blackColor, graphics.blackColor);
+        Assert.All(graphics.eggColors, c => Assert.Equal(graphics.blackColor, c));
+    }
+
+    [Fact]
+    public void AShinyJetFishRecoloursBothEyeSprites()
+    {
+        var game = new Game();
+        var fish = new JetFish(game.Creature(new CreatureTemplate.Type("JetFish"), 8), game.world);
+        Futile.atlasManager.AddElement("JetFishFlipper0", new Vector2(20f, 30f));
+        var graphics = new JetFishGraphics(fish);
+        RoomCamera.SpriteLeaser sLeaser = Shine(game, graphics, "albino");
+        Color pale = Color.Lerp(Dusk.blackColor, Color.white, 0.87f);
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.Equal(pale, sLeaser.sprites[graphics.EyeSprite(i, 0)].color);
+            Assert.Equal(pale, sLeaser.sprites[graphics.EyeSprite(i, 1)].color);
+        }
+    }
 }

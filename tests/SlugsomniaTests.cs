@@ -354,6 +354,14 @@ public class SlugsomniaTests : IDisposable
         Assert.True(game.room.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.DayNight) > 0f);
     }
 
+    [Fact]
+    public void IncrementVectorXYMovesTheCallersVector()
+    {
+        Vector2 position = new Vector2(200f, 100f);
+        ZenveMex.IncrementVectorXY(ref position, 50f, 25f);
+        Assert.Equal(new Vector2(250f, 125f), position);
+    }
+
     // --- IL hooks ---
 
     private static readonly MethodReference RoomGetter = new MethodReference("get_room", Cil.Type<Room>(), Cil.Type<RoomCamera>()) { HasThis = true };

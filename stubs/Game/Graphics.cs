@@ -27,7 +27,7 @@ public class GraphicsModule : IDrawable
 
     public virtual void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette)
     {
-        foreach (FSprite sprite in sLeaser.sprites) sprite.color = palette.blackColor;
+        foreach (FSprite sprite in sLeaser.sprites) if (sprite != null) sprite.color = palette.blackColor;
     }
 
     public virtual void Update()
@@ -221,6 +221,13 @@ public class CentipedeGraphics : GraphicsModule
     public Vector2 RotatAtChunk(int chunk, float timeStacker) => new Vector2(0f, 1f);
     public Vector2 WingPos(int side, int pair, Vector2 dir, Vector2 perp, Vector2 rot, float timeStacker) => owner.bodyChunks[0].pos;
 
+    public override void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
+    {
+        base.InitiateSprites(sLeaser, rCam);
+        for (int chunk = 0; chunk < owner.bodyChunks.Length; chunk++)
+            for (int side = 0; side < 2; side++) sLeaser.sprites[LegSprite(chunk, side, 1)] = new VertexColorSprite("pixel");
+    }
+
     public Centipede centipede => owner as Centipede;
 
     public CentipedeGraphics(PhysicalObject ow) : base(ow, false)
@@ -412,6 +419,12 @@ public class EggBugGraphics : GraphicsModule
     public int FrontSpearSprite(int side, int spear) => 41 + side * 2 + spear;
     public int EyeSprite(int i) => 45 + i;
     public int AntennaSprite(int i) => 47 + i;
+
+    public override void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
+    {
+        base.InitiateSprites(sLeaser, rCam);
+        for (int i = 0; i < 2; i++) sLeaser.sprites[AntennaSprite(i)] = TriangleMesh.MakeLongMesh(4, true, true);
+    }
 
     /// <summary>Egg colours from the hue: a light egg, a mid egg and a dark egg, fading to the palette's black with darkness.</summary>
     public static Color[] EggColors(RoomPalette palette, float hue, float darkness)
