@@ -299,6 +299,7 @@ public class CreatureCommunities
     public CreatureCommunities(GameSession session, int regions = 2, int players = 4)
     {
         this.session = session;
+        _ = Watcher.WatcherEnums.CommunityID.BoxWorms; // registers the DLC's community before the table is sized
         playerOpinions = new float[CommunityID.values.Count - 1, regions + 1, players];
     }
 
