@@ -25,7 +25,9 @@ public class GraphicsModule : IDrawable
     {
     }
 
-    public virtual void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette)
+    public virtual void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => Paint(sLeaser, palette);
+
+    protected static void Paint(RoomCamera.SpriteLeaser sLeaser, RoomPalette palette)
     {
         foreach (FSprite sprite in sLeaser.sprites) if (sprite != null) sprite.color = palette.blackColor;
     }
@@ -106,9 +108,7 @@ public class LizardGraphics : GraphicsModule
         On.LizardGraphics.DrawSprites_Chain((self, s, r, t, c) => { })(this, sLeaser, rCam, timeStacker, camPos);
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.LizardGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.LizardGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class VultureGraphics : GraphicsModule
@@ -182,9 +182,7 @@ public class JetFishGraphics : GraphicsModule
     private void BaseInitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam) => base.InitiateSprites(sLeaser, rCam);
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.JetFishGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.JetFishGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class GarbageWormGraphics : GraphicsModule
@@ -199,9 +197,7 @@ public class GarbageWormGraphics : GraphicsModule
         On.GarbageWormGraphics.DrawSprites_Chain((self, s, r, t, c) => { })(this, sLeaser, rCam, timeStacker, camPos);
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.GarbageWormGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.GarbageWormGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class CentipedeGraphics : GraphicsModule
@@ -238,9 +234,7 @@ public class CentipedeGraphics : GraphicsModule
         On.CentipedeGraphics.DrawSprites_Chain((self, s, r, t, c) => { })(this, sLeaser, rCam, timeStacker, camPos);
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.CentipedeGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.CentipedeGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class VultureGrubGraphics : GraphicsModule
@@ -256,9 +250,7 @@ public class VultureGrubGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.VultureGrubGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.VultureGrubGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class TubeWormGraphics : GraphicsModule
@@ -270,9 +262,7 @@ public class TubeWormGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.TubeWormGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.TubeWormGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class TentaclePlantGraphics : GraphicsModule
@@ -287,9 +277,7 @@ public class TentaclePlantGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.TentaclePlantGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.TentaclePlantGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class SnailGraphics : GraphicsModule
@@ -301,9 +289,7 @@ public class SnailGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.SnailGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.SnailGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class PoleMimicGraphics : GraphicsModule
@@ -351,9 +337,7 @@ public class NeedleWormGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.NeedleWormGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.NeedleWormGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class MirosBirdGraphics : GraphicsModule
@@ -368,9 +352,7 @@ public class MirosBirdGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.MirosBirdGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.MirosBirdGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class HazerGraphics : GraphicsModule
@@ -398,9 +380,7 @@ public class FlyGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.FlyGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.FlyGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class EggBugGraphics : GraphicsModule
@@ -446,9 +426,7 @@ public class EggBugGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.EggBugGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.EggBugGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class DropBugGraphics : GraphicsModule
@@ -471,9 +449,7 @@ public class DropBugGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.DropBugGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.DropBugGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class DeerGraphics : GraphicsModule
@@ -502,9 +478,7 @@ public class DeerGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.DeerGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.DeerGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class CicadaGraphics : GraphicsModule
@@ -524,9 +498,7 @@ public class CicadaGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.CicadaGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.CicadaGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class BigSpiderGraphics : GraphicsModule
@@ -556,9 +528,7 @@ public class BigSpiderGraphics : GraphicsModule
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
-        On.BigSpiderGraphics.ApplyPalette_Chain((self, s, r, p) => self.BaseApplyPalette(s, r, p))(this, sLeaser, rCam, palette);
-
-    private void BaseApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => base.ApplyPalette(sLeaser, rCam, palette);
+        On.BigSpiderGraphics.ApplyPalette_Chain((self, s, r, p) => Paint(s, p))(this, sLeaser, rCam, palette);
 }
 
 public class BodyPart
