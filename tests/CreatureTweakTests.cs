@@ -38,6 +38,43 @@ public class CreatureTweakTests
         }
     }
 
+    [Theory]
+    [InlineData("Cicadas", -1f, 0.2f)]
+    [InlineData("JetFish", -1f, 0f)]
+    [InlineData("JetFish", 0.5f, 0.5f)]
+    public void SlugCharismaKeepsCicadasJetFishAndWormsFromDislikingThePlayer(string community, float opinion, float expected)
+    {
+        var game = new Game();
+        var id = new CreatureCommunities.CommunityID(community);
+        var communities = new CreatureCommunities(game.game.session);
+        communities.playerOpinions[id.Index - 1, 0, 0] = opinion;
+        Assert.Equal(opinion, communities.LikeOfPlayer(id, -1, 0));
+        using (Host.Set(ModConfig.monkRep, true))
+            Assert.Equal(expected, communities.LikeOfPlayer(id, -1, 0), 4);
+    }
+
+    [Fact]
+    public void SlugCharismaWorksOutScavengersInAnArtificerSave()
+    {
+        var game = new Game(MoreSlugcats.MoreSlugcatsEnums.SlugcatStatsName.Artificer);
+        var communities = new CreatureCommunities(game.game.session);
+        CreatureCommunities.CommunityID scavengers = CreatureCommunities.CommunityID.Scavengers;
+        communities.playerOpinions[scavengers.Index - 1, 0, 0] = -0.5f;
+        bool msc = ModManager.MSC;
+        ModManager.MSC = true;
+        try
+        {
+            game.game.session.difficulty = 1f;
+            using (Host.Set(ModConfig.monkRep, true))
+                Assert.Equal(RWCustom.Custom.ExponentMap(-0.5f, -1f, 1f, 1.2f), communities.LikeOfPlayer(scavengers, -1, 0), 4);
+            Assert.Equal(-0.5f, communities.LikeOfPlayer(scavengers, -1, 0));
+        }
+        finally
+        {
+            ModManager.MSC = msc;
+        }
+    }
+
     [Fact]
     public void LeechRepellentDropsPlayerPrey()
     {
