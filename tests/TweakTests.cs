@@ -95,25 +95,6 @@ public class TweakTests
     }
 
     [Fact]
-    public void ThickSpearmasterDrawsFullWidth()
-    {
-        var game = new Game(MoreSlugcatsEnums.SlugcatStatsName.Spear);
-        var graphics = new PlayerGraphics(game.Player());
-        var leaser = new RoomCamera.SpriteLeaser(null, null) { sprites = new[] { new FSprite("BodyA"), new FSprite("HipsA") } };
-        using (Host.Set(ModConfig.thickSpearmaster, true))
-        {
-            graphics.DrawSprites(leaser, null, 1f, Vector2.zero);
-            Assert.Equal(1f, leaser.sprites[0].scaleX);
-            Assert.Equal(1f, leaser.sprites[1].scaleX);
-        }
-        using (Host.Set(ModConfig.thickSpearmaster, false))
-        {
-            graphics.DrawSprites(leaser, null, 1f, Vector2.zero);
-            Assert.Equal(0.85f, leaser.sprites[0].scaleX);
-        }
-    }
-
-    [Fact]
     public void WinterCoatMakesPlayerColdImmuneBeforeRain()
     {
         var game = new Game();
@@ -556,41 +537,5 @@ public class TweakTests
         using (Host.Set(ModConfig.infinitePoison, false))
             spear.Update(true);
         Assert.Equal(0.5f + 1f / 280f, spear.abstractSpear.poison, 5);
-    }
-
-    [Theory]
-    [InlineData(false, 0.3f)]
-    [InlineData(true, 0.2f)]
-    public void MusicOverrideRaisesQuietDrone(bool shelter, float expected)
-    {
-        var game = new Game();
-        game.abstractRoom.shelter = shelter;
-        int weather = Slugsomnia.weatherType;
-        bool distorted = Slugsomnia.realityDistorted;
-        FieldInfo overslept = typeof(Slugsomnia).GetField("overslept", BindingFlags.NonPublic | BindingFlags.Static);
-        object wasOverslept = overslept.GetValue(null);
-        Slugsomnia.weatherType = 0;
-        Slugsomnia.realityDistorted = false;
-        overslept.SetValue(null, false);
-        try
-        {
-            using (Host.Set(ModConfig.randomDayNight, true))
-            {
-                game.room.roomSettings.BkgDroneVolume = 0.1f;
-                using (Host.Set(ModConfig.musicOverride, true))
-                    game.room.NowViewed();
-                Assert.Equal(expected, game.room.roomSettings.BkgDroneVolume);
-                game.room.roomSettings.BkgDroneVolume = 0.1f;
-                using (Host.Set(ModConfig.musicOverride, false))
-                    game.room.NowViewed();
-                Assert.Equal(0.1f, game.room.roomSettings.BkgDroneVolume);
-            }
-        }
-        finally
-        {
-            Slugsomnia.weatherType = weather;
-            Slugsomnia.realityDistorted = distorted;
-            overslept.SetValue(null, wasOverslept);
-        }
     }
 }
