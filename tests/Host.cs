@@ -1,5 +1,6 @@
 // Test helpers: start the mod once as the host does, set options as the menu does, and build stand-in game objects.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BepInEx;
@@ -40,6 +41,38 @@ public static class Host
         private readonly Action undo;
         public Restore(Action undo) => this.undo = undo;
         public void Dispose() => undo();
+    }
+}
+
+/// <summary>A test class's scope: options set through Set, and data files written through WriteFile into a
+/// temporary mod listed last (so it wins over mod/), are undone on Dispose; WriteFile gives the path.</summary>
+public class OptionScope : IDisposable
+{
+    private readonly List<IDisposable> options = new List<IDisposable>();
+    private string modDir;
+    private ModManager.Mod extraMod;
+
+    protected void Set<T>(Configurable<T> option, T value) => options.Add(Host.Set(option, value));
+
+    protected string WriteFile(string relPath, params string[] lines)
+    {
+        if (modDir == null)
+        {
+            modDir = Path.Combine(Path.GetTempPath(), "testmod" + Guid.NewGuid().ToString("N"));
+            extraMod = new ModManager.Mod { id = "testmod", path = modDir };
+            ModManager.ActiveMods.Add(extraMod);
+        }
+        string path = Path.Combine(modDir, relPath);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllLines(path, lines);
+        return path;
+    }
+
+    public virtual void Dispose()
+    {
+        for (int i = options.Count - 1; i >= 0; i--) options[i].Dispose();
+        if (extraMod != null) ModManager.ActiveMods.Remove(extraMod);
+        if (modDir != null) Directory.Delete(modDir, true);
     }
 }
 

@@ -8,9 +8,8 @@ using SelraTor;
 using UnityEngine;
 using Xunit;
 
-public class ShinyCreatureTests : IDisposable
+public class ShinyCreatureTests : OptionScope
 {
-    private readonly List<IDisposable> options = new List<IDisposable>();
     private static readonly RoomPalette Palette = new RoomPalette { blackColor = new Color(0.1f, 0.1f, 0.1f), skyColor = new Color(0.5f, 0.6f, 0.7f), fogColor = new Color(0.3f, 0.3f, 0.3f) };
 
     public ShinyCreatureTests()
@@ -27,12 +26,6 @@ public class ShinyCreatureTests : IDisposable
         Set(ModConfig.shinyLegendaryChance, 0f);
     }
 
-    public void Dispose()
-    {
-        for (int i = options.Count - 1; i >= 0; i--) options[i].Dispose();
-    }
-
-    private void Set<T>(Configurable<T> option, T value) => options.Add(Host.Set(option, value));
 
     /// <summary>Runs an action between a seeded random state and a check that it was put back.</summary>
     private static T KeepingRandom<T>(Func<T> paint)

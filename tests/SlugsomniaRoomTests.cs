@@ -12,15 +12,12 @@ using SelraTor;
 using UnityEngine;
 using Xunit;
 
-public class SlugsomniaRoomTests : IDisposable
+public class SlugsomniaRoomTests : OptionScope
 {
     private static readonly FieldInfo OversleptField = typeof(Slugsomnia).GetField("overslept", BindingFlags.NonPublic | BindingFlags.Static);
     private static readonly FieldInfo NeedRefreshField = typeof(Slugsomnia).GetField("needRefresh", BindingFlags.NonPublic | BindingFlags.Static);
     private static readonly string[] ShaderNames = { "Bloom", "LevelHeat" };
-    private readonly List<IDisposable> options = new List<IDisposable>();
     private readonly List<string> addedShaders = new List<string>();
-    private string modDir;
-    private ModManager.Mod extraMod;
 
     public SlugsomniaRoomTests()
     {
@@ -36,33 +33,14 @@ public class SlugsomniaRoomTests : IDisposable
             }
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         OversleptField.SetValue(null, false);
         NeedRefreshField.SetValue(null, false);
         Slugsomnia.weatherType = 0;
         Slugsomnia.realityDistorted = false;
         foreach (string name in addedShaders) Host.RainWorld.Shaders.Remove(name);
-        for (int i = options.Count - 1; i >= 0; i--) options[i].Dispose();
-        if (extraMod != null) ModManager.ActiveMods.Remove(extraMod);
-        if (modDir != null) Directory.Delete(modDir, true);
-    }
-
-    private void Set<T>(Configurable<T> option, T value) => options.Add(Host.Set(option, value));
-
-    /// <summary>Writes a data file into a temporary mod registered last, so it wins over mod/.</summary>
-    private void WriteFile(string relPath, params string[] lines)
-    {
-        if (modDir == null)
-        {
-            modDir = Path.Combine(Path.GetTempPath(), "h8mod" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(modDir);
-            extraMod = new ModManager.Mod { id = "h8", path = modDir };
-            ModManager.ActiveMods.Add(extraMod);
-        }
-        string path = Path.Combine(modDir, relPath);
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllLines(path, lines);
+        base.Dispose();
     }
 
     private (bool overslept, int weather, bool distorted) roll;

@@ -9,13 +9,10 @@ using SelraTor;
 using UnityEngine;
 using Xunit;
 
-public class SlugsomniaTests : IDisposable
+public class SlugsomniaTests : OptionScope
 {
     private static readonly FieldInfo OversleptField = typeof(Slugsomnia).GetField("overslept", BindingFlags.NonPublic | BindingFlags.Static);
     private static bool Overslept => (bool)OversleptField.GetValue(null);
-    private readonly List<IDisposable> options = new List<IDisposable>();
-    private string modDir;
-    private ModManager.Mod extraMod;
 
     public SlugsomniaTests()
     {
@@ -29,34 +26,11 @@ public class SlugsomniaTests : IDisposable
         Set(ModConfig.prefWeather, "random");
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        for (int i = options.Count - 1; i >= 0; i--) options[i].Dispose();
-        if (extraMod != null) ModManager.ActiveMods.Remove(extraMod);
-        if (modDir != null) Directory.Delete(modDir, true);
+        base.Dispose();
         new Game(); // option off: a plain cycle resets the statics
         typeof(Slugsomnia).GetField("needRefresh", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-    }
-
-    private void Set<T>(Configurable<T> option, T value) => options.Add(Host.Set(option, value));
-
-    private string ModDir()
-    {
-        if (modDir == null)
-        {
-            modDir = Path.Combine(Path.GetTempPath(), "h7mod" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(modDir);
-            extraMod = new ModManager.Mod { id = "x", path = modDir };
-            ModManager.ActiveMods.Add(extraMod);
-        }
-        return modDir;
-    }
-
-    private void WriteFile(string relPath, params string[] lines)
-    {
-        string path = Path.Combine(ModDir(), relPath);
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllLines(path, lines);
     }
 
     private static RainCycle Cycle(Game game, bool glow = true)
@@ -241,9 +215,7 @@ public class SlugsomniaTests : IDisposable
 
     private Room SettingsRoom(Game game, float rain, string danger)
     {
-        string file = Path.Combine(ModDir(), "SU_A01_settings.txt");
-        File.WriteAllLines(file, new[] { "Palette: 1", "DangerType: " + danger });
-        game.room.roomSettings.filePath = file;
+        game.room.roomSettings.filePath = WriteFile("SU_A01_settings.txt", "Palette: 1", "DangerType: " + danger);
         game.room.roomSettings.RainIntensity = rain;
         game.room.roomSettings.DangerType = RoomRain.DangerType.Rain;
         return game.room;
