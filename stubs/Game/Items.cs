@@ -142,7 +142,26 @@ public class TubeWorm : Creature
     }
 }
 
-public class DangleFruit : PlayerCarryableItem, IDrawable
+/// <summary>Stand-in base of the drawn items below: two plain sprites, nothing drawn per frame.</summary>
+public abstract class DrawnItem : PlayerCarryableItem, IDrawable
+{
+    public DrawnItem(AbstractPhysicalObject abstractPhysicalObject) : base(abstractPhysicalObject)
+    {
+    }
+
+    public virtual void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
+    {
+        sLeaser.sprites = new[] { new FSprite("Circle20"), new FSprite("Circle20") };
+    }
+
+    public void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
+    {
+    }
+
+    public abstract void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette);
+}
+
+public class DangleFruit : DrawnItem
 {
     public Color color;
     public float darkness;
@@ -151,23 +170,19 @@ public class DangleFruit : PlayerCarryableItem, IDrawable
     {
     }
 
-    public void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
+    public override void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
     {
         sLeaser.sprites = new[] { new FSprite("DangleFruit0A"), new FSprite("DangleFruit0B") };
     }
 
-    public void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
-    {
-    }
-
-    public void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
+    public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
         On.DangleFruit.ApplyPalette_Chain((self, s, r, p) =>
         {
             self.color = Color.Lerp(new Color(0f, 0f, 1f), p.blackColor, self.darkness);
         })(this, sLeaser, rCam, palette);
 }
 
-public class WaterNut : PlayerCarryableItem, IDrawable
+public class WaterNut : DrawnItem
 {
     public Color color;
 
@@ -175,45 +190,27 @@ public class WaterNut : PlayerCarryableItem, IDrawable
     {
     }
 
-    public void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
-    {
-        sLeaser.sprites = new[] { new FSprite("Circle20"), new FSprite("Circle20") };
-    }
-
-    public void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
-    {
-    }
-
-    public void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
+    public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
         On.WaterNut.ApplyPalette_Chain((self, s, r, p) =>
         {
             self.color = new Color(0f, 0.4f, 1f);
         })(this, sLeaser, rCam, palette);
 }
 
-public class SwollenWaterNut : PlayerCarryableItem, IDrawable
+public class SwollenWaterNut : DrawnItem
 {
     public SwollenWaterNut(AbstractPhysicalObject abstractPhysicalObject) : base(abstractPhysicalObject)
     {
     }
 
-    public void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
-    {
-        sLeaser.sprites = new[] { new FSprite("Circle20"), new FSprite("Circle20") };
-    }
-
-    public void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
-    {
-    }
-
-    public void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
+    public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
         On.SwollenWaterNut.ApplyPalette_Chain((self, s, r, p) =>
         {
             foreach (FSprite sprite in s.sprites) sprite.color = new Color(0f, 0.4f, 1f);
         })(this, sLeaser, rCam, palette);
 }
 
-public class Mushroom : PlayerCarryableItem, IDrawable
+public class Mushroom : DrawnItem
 {
     public float hue = 0.1f;
 
@@ -221,23 +218,14 @@ public class Mushroom : PlayerCarryableItem, IDrawable
     {
     }
 
-    public void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
-    {
-        sLeaser.sprites = new[] { new FSprite("Circle20"), new FSprite("Circle20") };
-    }
-
-    public void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
-    {
-    }
-
-    public void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
+    public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
         On.Mushroom.ApplyPalette_Chain((self, s, r, p) =>
         {
             foreach (FSprite sprite in s.sprites) sprite.color = Custom.HSL2RGB(self.hue, 1f, 0.9f);
         })(this, sLeaser, rCam, palette);
 }
 
-public class KarmaFlower : PlayerCarryableItem, IDrawable
+public class KarmaFlower : DrawnItem
 {
     public Color color = new Color(1f, 0.8f, 0.3f);
 
@@ -245,23 +233,14 @@ public class KarmaFlower : PlayerCarryableItem, IDrawable
     {
     }
 
-    public void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
-    {
-        sLeaser.sprites = new[] { new FSprite("Circle20"), new FSprite("Circle20") };
-    }
-
-    public void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
-    {
-    }
-
-    public void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
+    public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
         On.KarmaFlower.ApplyPalette_Chain((self, s, r, p) =>
         {
             foreach (FSprite sprite in s.sprites) sprite.color = self.color;
         })(this, sLeaser, rCam, palette);
 }
 
-public class JellyFish : PlayerCarryableItem, IDrawable
+public class JellyFish : DrawnItem
 {
     public Color color;
     public int electricCounter;
@@ -275,16 +254,12 @@ public class JellyFish : PlayerCarryableItem, IDrawable
     {
     }
 
-    public void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
+    public override void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
     {
         sLeaser.sprites = new FSprite[] { new FSprite("Circle20"), new FSprite("Circle20"), new FSprite("Circle20"), TriangleMesh.MakeLongMesh(4, false, true), TriangleMesh.MakeLongMesh(4, false, true) };
     }
 
-    public void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
-    {
-    }
-
-    public void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
+    public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
         On.JellyFish.ApplyPalette_Chain((self, s, r, p) =>
         {
             self.color = new Color(0.8f, 1f, 1f);

@@ -90,7 +90,7 @@ namespace MoreSlugcats
             })(this, sLeaser, rCam, timeStacker, camPos);
     }
 
-    public class DandelionPeach : PlayerCarryableItem, IDrawable
+    public class DandelionPeach : DrawnItem
     {
         public Color color;
         public float darkness;
@@ -99,16 +99,12 @@ namespace MoreSlugcats
         {
         }
 
-        public void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
+        public override void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
         {
             sLeaser.sprites = new[] { new FSprite("pixel"), new FSprite("pixel"), new FSprite("pixel") };
         }
 
-        public void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
-        {
-        }
-
-        public void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
+        public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
             On.MoreSlugcats.DandelionPeach.ApplyPalette_Chain((self, s, r, p) =>
             {
                 self.color = new Color(0.95f, 0.9f, 0.8f);
@@ -116,7 +112,7 @@ namespace MoreSlugcats
             })(this, sLeaser, rCam, palette);
     }
 
-    public class GooieDuck : PlayerCarryableItem, IDrawable
+    public class GooieDuck : DrawnItem
     {
         public Color CoreColor;
         public Color HuskColor;
@@ -125,16 +121,7 @@ namespace MoreSlugcats
         {
         }
 
-        public void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
-        {
-            sLeaser.sprites = new[] { new FSprite("pixel"), new FSprite("pixel") };
-        }
-
-        public void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
-        {
-        }
-
-        public void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
+        public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) =>
             On.MoreSlugcats.GooieDuck.ApplyPalette_Chain((self, s, r, p) =>
             {
                 self.CoreColor = new Color(1f, 0.5f, 0.2f);
