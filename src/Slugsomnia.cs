@@ -93,8 +93,8 @@ public class Slugsomnia
 
         // Without theGlow the oversleep chance is divided by 2.5; for example, a setting of 0.5
         // becomes 0.2. Cycles with a pre-timer (maxPreTimer > 0) never oversleep.
-        if (((roll1 < NightChance &&  world.game.GetStorySession.saveState.theGlow) ||
-            (roll1 < NightChance / 2.5f && !world.game.GetStorySession.saveState.theGlow)) &&
+        if (((roll1 < NightChance &&  world.game.GetStorySession?.saveState.theGlow == true) ||
+            (roll1 < NightChance / 2.5f && world.game.GetStorySession?.saveState.theGlow != true)) &&
             self.maxPreTimer <= 0)
         {
             overslept = true;
@@ -132,7 +132,7 @@ public class Slugsomnia
 
         // World type 2 blocks rain, snow and heat; world type 3 also blocks hail. The same values
         // are used as exclusions in the room hooks.
-        int i = ZenveMex.SlugcatWorldType(self.world.game.GetStorySession.saveStateNumber);
+        int i = ZenveMex.SlugcatWorldType(self.world.game.GetStorySession?.saveStateNumber);
 
         if (roll2 < WeatherChance) {
             // A preferred weather that the world type does not allow falls through to 0, meaning a
@@ -224,7 +224,7 @@ public class Slugsomnia
             return;
         }
 
-        int i = ZenveMex.SlugcatWorldType(self.game.GetStorySession.saveStateNumber);
+        int i = ZenveMex.SlugcatWorldType(self.game.GetStorySession?.saveStateNumber);
 
         RoomRain.DangerType worldDangerType = GetDangerTypeFromFile(self);
         
@@ -294,7 +294,7 @@ public class Slugsomnia
 
         // Raises quiet background drones to a floor of 0.2 in shelters and 0.3 elsewhere. This
         // runs before the weather early exit, so it applies even in clear cycles.
-        if (self.roomSettings.BkgDroneVolume < 0.3f && !self.abstractRoom.gate && MusicOverride) self.roomSettings.BkgDroneVolume = self.abstractRoom.shelter ? 0.2f : 0.3f;
+        if (self.roomSettings.BkgDroneVolume < (self.abstractRoom.shelter ? 0.2f : 0.3f) && !self.abstractRoom.gate && MusicOverride) self.roomSettings.BkgDroneVolume = self.abstractRoom.shelter ? 0.2f : 0.3f;
         if (!overslept && weatherType <= 0 && !realityDistorted ||
             self.world.region.name == "WTDA" || self.world.region.name == "WTDB")
         {
@@ -320,7 +320,7 @@ public class Slugsomnia
         float drips = self.roomSettings.CeilingDrips;
         float grime = self.roomSettings.Grime;
         bool wetTerrain = self.roomSettings.wetTerrain;
-        int i = ZenveMex.SlugcatWorldType(self.game.GetStorySession.saveStateNumber);
+        int i = ZenveMex.SlugcatWorldType(self.game.GetStorySession?.saveStateNumber);
         RoomRain.DangerType worldDangerType = GetDangerTypeFromFile(self);
         // World types -1, 2, 3 and 5 keep their palettes under weather. Weather effects are still
         // added.
@@ -1350,7 +1350,7 @@ public class Slugsomnia
     /// </summary>
     private static void GetRegionSettings(Room room, ref int mainPalette, ref int duskPalette, ref int nightPalette)
     {
-        int slugcatType = ZenveMex.SlugcatWorldType(room.game.GetStorySession.saveStateNumber);
+        int slugcatType = ZenveMex.SlugcatWorldType(room.game.GetStorySession?.saveStateNumber);
         // World type 2 always counts as rain and type 3 as snow, whatever the cycle's weather.
         bool isRain = weatherType == 1 || weatherType == 4 || slugcatType == 2;
         bool isSnow = weatherType == 2 || weatherType == 6 || slugcatType == 3;

@@ -86,7 +86,7 @@ namespace SelraTor
                 {
                     // Each line is read as "name : palette"; only the text before the first " : "
                     // is compared with the slugcat's value.
-                    if (Regex.Split(text[i], " : ")[0] == slugcat.value)
+                    if (Regex.Split(text[i], " : ")[0] == slugcat?.value)
                     {
                         string result = Regex.Split(text[i], " : ")[1];
                         // Unknown palette names map to 1, "NoPalette" to -1, and 0 means the file

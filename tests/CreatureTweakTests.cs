@@ -15,7 +15,6 @@ public class CreatureTweakTests
     public void SlugCharismaRaisesEveryOpinionUpToCap()
     {
         var game = new Game();
-        _ = CreatureCommunities.CommunityID.None;
         var communities = new CreatureCommunities(game.game.session) { scavengerShyness = 0.05f };
         using (Host.Set(ModConfig.repGain, 0.08f))
         using (Host.Set(ModConfig.repCap, 0.25f))

@@ -211,6 +211,41 @@ public class SlugsomniaTests : OptionScope
         Assert.Equal(0, cycle.dayNightCounter);
     }
 
+    [Fact]
+    public void ASafariCycleRollsFromTheSafariSeedAndItsRoomsLoadAndView()
+    {
+        Set(ModConfig.nightChance, 1f);
+        Set(ModConfig.rainChance, 1f);
+        Set(ModConfig.prefWeather, "rain");
+        Set(ModConfig.wakeTime, "random");
+        WriteFile("util/slugcats.txt", "White : Downpour"); // no line matches when there is no story session
+        var game = new Game();
+        game.game.session = new ArenaGameSession { game = game.game };
+        Host.RainWorld.safariMode = true;
+        try
+        {
+            RainCycle cycle = new RainCycle(game.world, 10f);
+            UnityEngine.Random.InitState((int)typeof(Slugsomnia).GetField("safariSeed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+            bool overslept = UnityEngine.Random.value < 1f / 2.5f; // no story save, so no glow
+            _ = UnityEngine.Random.value;
+            _ = UnityEngine.Random.value;
+            Assert.Equal(overslept, Overslept);
+            if (overslept)
+            {
+                _ = UnityEngine.Random.value;
+                Assert.Equal((int)Mathf.Lerp(1460, 2540, UnityEngine.Random.value), cycle.dayNightCounter);
+            }
+            Assert.Equal(1, Slugsomnia.weatherType);
+            game.room.Loaded();
+            game.game.cameras = new[] { new RoomCamera(game.game, 0) { room = game.room } };
+            game.room.NowViewed();
+        }
+        finally
+        {
+            Host.RainWorld.safariMode = false;
+        }
+    }
+
     // --- Room.Loaded ---
 
     private Room SettingsRoom(Game game, float rain, string danger)
@@ -284,6 +319,7 @@ public class SlugsomniaTests : OptionScope
     [Theory]
     [InlineData(true, false, false, 0.1f, 0.3f)]
     [InlineData(true, true, false, 0.1f, 0.2f)]
+    [InlineData(true, true, false, 0.25f, 0.25f)]
     [InlineData(true, false, true, 0.1f, 0.1f)]
     [InlineData(true, false, false, 0.5f, 0.5f)]
     [InlineData(false, false, false, 0.1f, 0.1f)]

@@ -311,6 +311,8 @@ public class CreatureCommunities
 
     public class CommunityID : ExtEnum<CommunityID>
     {
+        /// <summary>Runs the game's values below before any instance (a DLC's) is made, so they register first.</summary>
+        static CommunityID() { }
         public CommunityID(string value, bool register = false) : base(value, register) { }
         public static readonly CommunityID None = new CommunityID("None", true);
         public static readonly CommunityID All = new CommunityID("All", true);
