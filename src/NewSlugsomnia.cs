@@ -153,9 +153,9 @@ namespace SelraTor
         {
             orig.Invoke(self, world, minutes);
             // Immunity check: story cycles before the grace period, arena sessions that are not
-            // safari, or the bur-blinded expedition unlock all wake normally; GetStorySession is
-            // read before IsArenaSession is checked.
-            if (!Main.RandomDayNight || !(world.game.GetStorySession.saveState.cycleNumber >= GracePeriod || world.game.IsArenaSession || world.game.rainWorld.safariMode) ||
+            // safari, or the bur-blinded expedition unlock all wake normally; with no story
+            // session the cycle number counts as not past the grace period.
+            if (!Main.RandomDayNight || !(world.game.GetStorySession?.saveState.cycleNumber >= GracePeriod || world.game.IsArenaSession || world.game.rainWorld.safariMode) ||
                       (world.game.IsArenaSession && !world.game.rainWorld.safariMode) || (ModManager.Expedition && world.game.rainWorld.ExpeditionMode &&
                       Expedition.ExpeditionGame.activeUnlocks.Contains("bur-blinded")))
             {
@@ -201,7 +201,7 @@ namespace SelraTor
 
                 // Without theGlow the chance to oversleep is cut to 40% of NightChance, e.g. 0.25
                 // becomes 0.1.
-                if (((weatherRoll1 < NightChance && world.game.GetStorySession.saveState.theGlow) || (weatherRoll1 < NightChance / 2.5f && !world.game.GetStorySession.saveState.theGlow)) &&
+                if (((weatherRoll1 < NightChance && world.game.GetStorySession?.saveState.theGlow == true) || (weatherRoll1 < NightChance / 2.5f && world.game.GetStorySession?.saveState.theGlow != true)) &&
                     !(self.maxPreTimer > 0))
                 { //Slugsomnia: ZZZzzzZzZzzzzZZzz~?
                     //Can't oversleep during preTimer: causes endless Night when saving at the wrong moment
@@ -322,6 +322,7 @@ namespace SelraTor
                                 primaryWeather = 0;
                                 break;
                         }
+                        activeWeathers.Add(primaryWeather);
                     }
                     // The third roll decides whether rare weathers (snow, storm, hail) may appear
                     // this cycle.
@@ -361,7 +362,7 @@ namespace SelraTor
             bool moisture = self.wetTerrain;
           
             // Weather settings by slugcat
-            SlugcatStats.Name currentSlugcat = game?.GetStorySession.saveStateNumber;
+            SlugcatStats.Name currentSlugcat = game?.GetStorySession?.saveStateNumber;
             int worldType = ZenveMex.SlugcatWorldType(currentSlugcat);
             // Lightning is allowed where there is no rain intensity or the room already has a
             // lightning effect; this also lets the cloud floor below be skipped.
@@ -781,7 +782,7 @@ namespace SelraTor
         {
             if (room == null) return "NONE";
             // Determine world type
-            SlugcatStats.Name currentSlugcat = room.world.game.GetStorySession.saveStateNumber;
+            SlugcatStats.Name currentSlugcat = room.world.game.GetStorySession?.saveStateNumber;
             int worldType = ZenveMex.SlugcatWorldType(currentSlugcat);
 
             //Modify cycle to match the world type
@@ -927,7 +928,7 @@ namespace SelraTor
         {
             if (room == null) return;
             // Determine world type
-            SlugcatStats.Name currentSlugcat = room.world.game.GetStorySession.saveStateNumber;
+            SlugcatStats.Name currentSlugcat = room.world.game.GetStorySession?.saveStateNumber;
             int worldType = ZenveMex.SlugcatWorldType(currentSlugcat);
 
             // Region settings

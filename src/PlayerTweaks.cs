@@ -498,8 +498,12 @@ namespace SelraTor
 					{
 						self.lavaContact = false;
 					}
-					if (acidResetCounter > 0) acidResetCounter--;
-					if (bounceCooldown > 0) bounceCooldown--;
+					// The shared timers tick once a frame: only the first living player counts them down.
+					if (self.abstractCreature == self.room.game.Players.Find(p => p.realizedCreature?.dead == false))
+					{
+						if (acidResetCounter > 0) acidResetCounter--;
+						if (bounceCooldown > 0) bounceCooldown--;
+					}
 					if (acidBounces != (int)Main.MaxAcidBounces && acidResetCounter <= 0)
 					{
 						acidBounces = (int)Main.MaxAcidBounces;

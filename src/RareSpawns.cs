@@ -316,7 +316,7 @@ namespace SelraTor
             {
                 for (int j = 0; j < (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length; j++)
                 {
-                    (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors[j] = UnityEngine.Color.Lerp(color, color3, (float)(j / ((sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length - 1)));
+                    (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors[j] = UnityEngine.Color.Lerp(color, color3, (float)j / ((sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length - 1));
                 }
             }
         }
@@ -360,8 +360,7 @@ namespace SelraTor
             int num = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
             UnityEngine.Random.InitState(num);
-            // The fallback is pure red. A plant that misses the roll blends its explode colour
-            // toward red.
+            // A plant that misses the roll keeps the game's lump colours.
             UnityEngine.Color color = new UnityEngine.Color(1f, 0f, 0f);
 
             float colorRoll = UnityEngine.Random.value;
@@ -377,15 +376,14 @@ namespace SelraTor
                 // same hue and saturation.
                 self.explodeColor = new HSLColor(colorH, colorS, colorV + 0.15f).rgb;
                 color = new HSLColor(colorH, colorS, colorV).rgb;
+                // The per-lump blend amounts come from the plant's seeded sequence, so they are
+                // the same every frame.
+                for (int i = 0; i < self.lumps.Length; i++)
+                {
+                    sLeaser.sprites[self.LumpSprite(i, 1)].color = UnityEngine.Color.Lerp(self.explodeColor, color, UnityEngine.Mathf.Lerp(0.25f, 0.75f, UnityEngine.Random.value));
+                }
             }
-
-            // The state is restored before the loop, so the per-lump blend amounts use the game's
-            // running random sequence.
             UnityEngine.Random.state = state;
-            for (int i = 0; i < self.lumps.Length; i++)
-            {
-                sLeaser.sprites[self.LumpSprite(i, 1)].color = UnityEngine.Color.Lerp(self.explodeColor, color, UnityEngine.Mathf.Lerp(0.25f, 0.75f, UnityEngine.Random.value));
-            }
         }
 
         /// <summary>

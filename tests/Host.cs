@@ -111,6 +111,7 @@ public class Game
         crit.state = new PlayerState(crit, playerNumber, name ?? game.StoryCharacter, false);
         Player player = new Player(crit, world);
         room.AddObject(player);
+        game.Players.Add(crit);
         return player;
     }
 

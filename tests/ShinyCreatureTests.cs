@@ -1,4 +1,4 @@
-// Job 36 "Shiny Spawns": a tool, a lizard, a creature and the mouse getters, plus the vulture grub IL hook.
+// Job 36 "Shiny Spawns": a tool, a lizard, a creature and the mouse getters, the firecracker lumps, plus the vulture grub IL hook.
 using System;
 using System.Collections.Generic;
 using Mono.Cecil;
@@ -145,6 +145,33 @@ public class ShinyCreatureTests : OptionScope
         var game = new Game();
         foreach (string kind in new[] { "tool", "lizard", "creature" })
             Assert.Equal(GameColour(kind), Painter(kind)(game, 3));
+    }
+
+    private static Color[] DrawLumps(Game game, FirecrackerPlant plant)
+    {
+        var rCam = new RoomCamera(game.game, 0);
+        var sLeaser = new RoomCamera.SpriteLeaser(plant, rCam);
+        UnityEngine.Random.State before = UnityEngine.Random.state;
+        plant.DrawSprites(sLeaser, rCam, 1f, Vector2.zero);
+        Assert.Equal(before, UnityEngine.Random.state);
+        var colours = new Color[plant.lumps.Length];
+        for (int i = 0; i < colours.Length; i++) colours[i] = sLeaser.sprites[plant.LumpSprite(i, 1)].color;
+        return colours;
+    }
+
+    [Theory]
+    [InlineData(1f)]
+    [InlineData(0f)]
+    public void FirecrackerLumpsKeepOneColourEveryFrameAndPlainPlantsKeepTheGames(float chance)
+    {
+        Set(ModConfig.shinyColorfulChance, chance);
+        var game = new Game();
+        var plant = new FirecrackerPlant(game.Item(4), game.room) { explodeColor = Color.blue };
+        UnityEngine.Random.InitState(4242);
+        Color[] first = DrawLumps(game, plant);
+        Assert.Equal(first, DrawLumps(game, plant));
+        if (chance == 0f) Assert.All(first, c => Assert.Equal(Color.blue, c));
+        else Assert.DoesNotContain(Color.blue, first);
     }
 
     // --- Lantern mouse getters (new Hook on the property getters) ---
