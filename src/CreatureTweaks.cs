@@ -230,9 +230,9 @@ namespace SelraTor
             // Seeding from the creature ID plus the cycle makes the roll repeatable for a given
             // bug and cycle. The global RNG state is saved and restored on both paths, so other
             // random draws are not disturbed.
-            int num = self.creature.ID.RandomSeed + cycle;
+            int seed = self.creature.ID.RandomSeed + cycle;
             Random.State state = Random.state;
-            Random.InitState(num);
+            Random.InitState(seed);
             // Half of all bug-cycle pairs are forced awake with a fresh digestion length. The rest
             // fall back to the original roll, so the overall chance of being awake only goes up.
             if (Random.value < 0.5f)

@@ -34,11 +34,11 @@ namespace SelraTor
 
             // The ID's seed is stable for the life of the object, so every palette refresh rerolls
             // the same numbers and picks the same colour.
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             // Save the global state so the reseed below does not change the sequence other game
             // code draws from after this hook.
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             // With that mod active, only about 20% of fruit (rolls of 0.2 or less) go on to be
             // recoloured; the rest keep the colour the game just applied.
@@ -82,9 +82,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
 
@@ -113,9 +113,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
 
@@ -144,9 +144,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             if (ZenveMex.IsModActive("thefriend") && UnityEngine.Random.value > 0.4f)
             {
@@ -187,9 +187,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             // With that mod active, 90% of ducks pass this gate (rolls of 0.9 or less).
             if (ZenveMex.IsModActive("thefriend") && UnityEngine.Random.value > 0.9f)
@@ -237,9 +237,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             // With that mod active, only 5% of pucks (rolls of 0.05 or less) go on to roll for
             // colour.
@@ -271,9 +271,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
             // Only the base HSL colour comes from the seeded roll; everything derived below uses
             // the palette and camera darkness.
             HSLColor hslColor;
@@ -294,29 +294,29 @@ namespace SelraTor
             UnityEngine.Random.state = state;
             // Body colour: 30% of the way from fog to the base colour, then darkened by the square
             // of the camera's darkness.
-            UnityEngine.Color color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.fogColor, hslColor.rgb, 0.3f), palette.blackColor, UnityEngine.Mathf.Pow(rCam.PaletteDarkness(), 2f));
+            UnityEngine.Color bodyColor = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.fogColor, hslColor.rgb, 0.3f), palette.blackColor, UnityEngine.Mathf.Pow(rCam.PaletteDarkness(), 2f));
             // Highlight colour: halfway to white from the body colour, then darkened in the same
             // way.
-            UnityEngine.Color color2 = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(color, new UnityEngine.Color(1f, 1f, 1f), 0.5f), palette.blackColor, UnityEngine.Mathf.Pow(rCam.PaletteDarkness(), 2f));
-            UnityEngine.Color color3 = UnityEngine.Color.Lerp(hslColor.rgb, palette.blackColor, rCam.PaletteDarkness());
+            UnityEngine.Color highlightColor = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(bodyColor, UnityEngine.Color.white, 0.5f), palette.blackColor, UnityEngine.Mathf.Pow(rCam.PaletteDarkness(), 2f));
+            UnityEngine.Color tentacleTipColor = UnityEngine.Color.Lerp(hslColor.rgb, palette.blackColor, rCam.PaletteDarkness());
             // While the jellyfish is discharging, each colour is pushed toward white by a fresh
             // random amount.
             if (self.electricCounter > 5)
             {
-                color = UnityEngine.Color.Lerp(color, new UnityEngine.Color(1f, 1f, 1f), UnityEngine.Random.value);
-                color2 = UnityEngine.Color.Lerp(color2, new UnityEngine.Color(1f, 1f, 1f), UnityEngine.Random.value);
-                color3 = UnityEngine.Color.Lerp(color3, new UnityEngine.Color(1f, 1f, 1f), UnityEngine.Random.value);
+                bodyColor = UnityEngine.Color.Lerp(bodyColor, UnityEngine.Color.white, UnityEngine.Random.value);
+                highlightColor = UnityEngine.Color.Lerp(highlightColor, UnityEngine.Color.white, UnityEngine.Random.value);
+                tentacleTipColor = UnityEngine.Color.Lerp(tentacleTipColor, UnityEngine.Color.white, UnityEngine.Random.value);
             }
-            self.color = color;
-            sLeaser.sprites[self.BodySprite(0)].color = color2;
+            self.color = bodyColor;
+            sLeaser.sprites[self.BodySprite(0)].color = highlightColor;
             // A fixed 0.2 grey brightening fades out as darkness rises: at a darkness of 0.5 it is
             // scaled by 1 − 0.0625.
-            sLeaser.sprites[self.HighLightSprite].color = color2 + new UnityEngine.Color(0.2f, 0.2f, 0.2f) * (1f - UnityEngine.Mathf.Pow(rCam.PaletteDarkness(), 4f));
+            sLeaser.sprites[self.HighLightSprite].color = highlightColor + new UnityEngine.Color(0.2f, 0.2f, 0.2f) * (1f - UnityEngine.Mathf.Pow(rCam.PaletteDarkness(), 4f));
             for (int i = 0; i < self.tentacles.Length; i++)
             {
                 for (int j = 0; j < (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length; j++)
                 {
-                    (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors[j] = UnityEngine.Color.Lerp(color, color3, (float)j / ((sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length - 1));
+                    (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors[j] = UnityEngine.Color.Lerp(bodyColor, tentacleTipColor, (float)j / ((sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length - 1));
                 }
             }
         }
@@ -333,9 +333,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
 
@@ -357,11 +357,11 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
             // A plant that misses the roll keeps the game's lump colours.
-            UnityEngine.Color color = new UnityEngine.Color(1f, 0f, 0f);
+            UnityEngine.Color color = UnityEngine.Color.red;
 
             float colorRoll = UnityEngine.Random.value;
             // This roll is taken only to keep the sequence aligned; it is never compared.
@@ -398,9 +398,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
 
@@ -433,9 +433,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             // The first value is thrown away so that the second one lines up with the colour roll
             // used in other seeded hooks.
@@ -444,8 +444,8 @@ namespace SelraTor
 
             if (colorRoll < LegendaryChance)
             {
-                UnityEngine.Vector3 vector = RWCustom.Custom.RGB2HSL(self.redColor);
-                HSLColor hslColor = new HSLColor(vector.x, vector.y, vector.z);
+                UnityEngine.Vector3 hsl = RWCustom.Custom.RGB2HSL(self.redColor);
+                HSLColor hslColor = new HSLColor(hsl.x, hsl.y, hsl.z);
                 // Each frame moves the hue by 0.001, so a full cycle takes 1000 frames. The hue
                 // wraps, e.g. 0.9995 becomes 0.0005.
                 hslColor.hue = WrappedIncrement(hslColor.hue, 0.001f);
@@ -471,9 +471,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             // Taken only to keep the roll order the same across hooks; it is not compared here.
@@ -501,9 +501,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = abstractPhysicalObject.ID.RandomSeed;
+            int seed = abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float legendaryRoll = UnityEngine.Random.value;
@@ -535,9 +535,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             // Skipped to keep the second value aligned with the roll position the other legendary
             // checks use.
@@ -546,8 +546,8 @@ namespace SelraTor
 
             if (colorRoll < LegendaryChance)
             {
-                UnityEngine.Vector3 vector = RWCustom.Custom.RGB2HSL(self.electricColor);
-                HSLColor hslColor = new HSLColor(vector.x, vector.y, vector.z);
+                UnityEngine.Vector3 hsl = RWCustom.Custom.RGB2HSL(self.electricColor);
+                HSLColor hslColor = new HSLColor(hsl.x, hsl.y, hsl.z);
                 hslColor.hue = WrappedIncrement(hslColor.hue, 0.001f);
                 self.electricColor = hslColor.rgb;
             }
@@ -560,9 +560,9 @@ namespace SelraTor
         /// </summary>
         public static void ElectricSpearInitiateSpritesHook(On.MoreSlugcats.ElectricSpear.orig_InitiateSprites orig, MoreSlugcats.ElectricSpear self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
         {
-            int num = self.abstractPhysicalObject.ID.RandomSeed;
+            int seed = self.abstractPhysicalObject.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
             orig.Invoke(self, sLeaser, rCam);
             UnityEngine.Random.state = state;
         }
@@ -585,10 +585,10 @@ namespace SelraTor
             UnityEngine.Random.InitState(colorSeed);
 
             float colorRoll = UnityEngine.Random.value;
-            // Taken to keep the third value aligned with kingChance, which is read in the same
+            // Taken to keep the third value aligned with legendaryRoll, which is read in the same
             // position by the vulture hooks.
-            float ks = UnityEngine.Random.value;
-            float kingChance = UnityEngine.Random.value;
+            float abberationRoll = UnityEngine.Random.value;
+            float legendaryRoll = UnityEngine.Random.value;
 
             if (colorRoll < ColorfulChance)
             {
@@ -609,7 +609,7 @@ namespace SelraTor
             }
             // Only legendary masks are recorded. DrawSprites does nothing for a mask that has no
             // entry in the table.
-            if (kingChance < LegendaryChance)
+            if (legendaryRoll < LegendaryChance)
             {
                 int[] seeds;
                 if (!vultureSeeds.TryGetValue(self, out seeds))
@@ -649,12 +649,12 @@ namespace SelraTor
             UnityEngine.Random.InitState(seed);
 
             float uselessWorldGenRandomCall = UnityEngine.Random.value;
-            float ks = UnityEngine.Random.value;
-            float kingChance = UnityEngine.Random.value;
+            float abberationRoll = UnityEngine.Random.value;
+            float legendaryRoll = UnityEngine.Random.value;
 
             // The table only holds legendary seeds, so this check repeats the one GenerateColor
             // already passed.
-            if (kingChance < LegendaryChance)
+            if (legendaryRoll < LegendaryChance)
             {
                 if (self.King)
                 {
@@ -683,9 +683,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.fly.abstractCreature.ID.RandomSeed;
+            int seed = self.fly.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             // There is only one roll here, compared against AlbinoChance. So a batfly that rolls
             // low enough for a colourful variant in other hooks is albino here.
@@ -700,7 +700,7 @@ namespace SelraTor
                     // darkness of 0.9 the white weight is 0.36.
                     sLeaser.sprites[i].color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
                 }
-                sLeaser.sprites[3].color = UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f);
+                sLeaser.sprites[3].color = UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f);
             }
             UnityEngine.Random.state = state;
         }
@@ -716,9 +716,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.worm.abstractCreature.ID.RandomSeed;
+            int seed = self.worm.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
 
@@ -770,9 +770,9 @@ namespace SelraTor
                     return new UnityEngine.Color(1f, 0.9f, 0f);
                 }
 
-                var num = self.worm.abstractCreature.ID.RandomSeed;
+                var seed = self.worm.abstractCreature.ID.RandomSeed;
                 UnityEngine.Random.State state = UnityEngine.Random.state;
-                UnityEngine.Random.InitState(num);
+                UnityEngine.Random.InitState(seed);
 
                 float colorRoll = UnityEngine.Random.value;
                 // Skips five values so the hue below does not repeat the rolls other grub hooks
@@ -810,9 +810,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.bug.abstractCreature.ID.RandomSeed;
+            int seed = self.bug.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -860,9 +860,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.worm.abstractCreature.ID.RandomSeed;
+            int seed = self.worm.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -897,7 +897,7 @@ namespace SelraTor
                         // A sine along the mesh from 0 to π peaks at the middle vertex. The middle
                         // is brightest and shifts the hue by up to 0.05. The mesh needs at least
                         // two vertices, or the division is by zero.
-                        float m = UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Sin((float)i / (float)((sLeaser.sprites[2] as TriangleMesh).verticeColors.Length - 1) * 3.14159274f), 0f, 1f);
+                        float m = UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Sin((float)i / ((sLeaser.sprites[2] as TriangleMesh).verticeColors.Length - 1) * UnityEngine.Mathf.PI), 0f, 1f);
                         (sLeaser.sprites[2] as TriangleMesh).verticeColors[i] = UnityEngine.Color.Lerp(palette.fogColor, RWCustom.Custom.HSL2RGB(UnityEngine.Mathf.Lerp(tentacleColor, tentacleColor + 0.05f, m), 1f, UnityEngine.Mathf.Lerp(0.75f, 0.9f, UnityEngine.Mathf.Pow(m, 0.15f))), 0.7f);
                     }
                 }
@@ -917,43 +917,42 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.abstractCreature.ID.RandomSeed;
+            int seed = self.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
-            // A float roll, despite its name; it is compared against AlbinoChance.
-            float albinoChance = UnityEngine.Random.value;
+            float abberationRoll = UnityEngine.Random.value;
 
-            if (colorRoll < ColorfulChance || albinoChance < AlbinoChance)
+            if (colorRoll < ColorfulChance || abberationRoll < AlbinoChance)
             {
-                float num2 = self.iVars.color.hue;
+                float hue = self.iVars.color.hue;
 
-                if (albinoChance < AlbinoChance)
+                if (abberationRoll < AlbinoChance)
                 {
                     if (UnityEngine.Random.value < 0.5f)
                     {
                         // Albino mice get a hue in the 0.8 to 0.9 band or one that wraps around
                         // red, with equal odds.
-                        num2 = UnityEngine.Mathf.Lerp(0.8f, 0.9f, UnityEngine.Random.value);
+                        hue = UnityEngine.Mathf.Lerp(0.8f, 0.9f, UnityEngine.Random.value);
                     }
                     else
                     {
                         // WrappedLerp(0.95, 1.1, t) wraps past 1: t = 0.5 gives 1.025, which
                         // becomes 0.025.
-                        num2 = WrappedLerp(0.95f, 1.1f, UnityEngine.Random.value);
+                        hue = WrappedLerp(0.95f, 1.1f, UnityEngine.Random.value);
                     }
                 }
                 // This runs after the albino hue, so a mouse that rolls both gets a random hue
                 // with the albino's low saturation and lightness.
                 if (colorRoll < ColorfulChance)
                 {
-                    num2 = UnityEngine.Random.value;
+                    hue = UnityEngine.Random.value;
                 }
 
                 // Albino colours are dim (lightness 0.05 to 0.4). Colourful ones are bright, and
                 // the very colourful ones can go down to a lightness of 0.5.
-                self.iVars.color = albinoChance < AlbinoChance ? new HSLColor(num2, UnityEngine.Mathf.Lerp(0.1f, 0.6f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.05f, 0.4f, UnityEngine.Random.value)) : new HSLColor(num2, UnityEngine.Mathf.Lerp(0.75f, 1f, UnityEngine.Random.value), colorRoll < VeryColorfulChance ? UnityEngine.Mathf.Lerp(0.5f, 1f, UnityEngine.Random.value) : UnityEngine.Mathf.Lerp(0.65f, 1f, UnityEngine.Random.value));
+                self.iVars.color = abberationRoll < AlbinoChance ? new HSLColor(hue, UnityEngine.Mathf.Lerp(0.1f, 0.6f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.05f, 0.4f, UnityEngine.Random.value)) : new HSLColor(hue, UnityEngine.Mathf.Lerp(0.75f, 1f, UnityEngine.Random.value), colorRoll < VeryColorfulChance ? UnityEngine.Mathf.Lerp(0.5f, 1f, UnityEngine.Random.value) : UnityEngine.Mathf.Lerp(0.65f, 1f, UnityEngine.Random.value));
             }
             UnityEngine.Random.state = state;
         }
@@ -969,22 +968,22 @@ namespace SelraTor
                 return orig(self);
             }
 
-            int num = self.mouse.abstractCreature.ID.RandomSeed;
+            int seed = self.mouse.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             // It must be the same second roll as in LanternMouseIVarHook, so this getter agrees
             // with the colour chosen there.
-            float albinoChance = UnityEngine.Random.value;
+            float abberationRoll = UnityEngine.Random.value;
 
-            if (colorRoll < ColorfulChance || albinoChance < AlbinoChance)
+            if (colorRoll < ColorfulChance || abberationRoll < AlbinoChance)
             {
                 float x = self.mouse.iVars.color.hue;
                 float y = self.mouse.iVars.color.saturation;
                 float z = self.mouse.iVars.color.lightness;
                 HSLColor hslcolor;
-                if (albinoChance < AlbinoChance)
+                if (abberationRoll < AlbinoChance)
                 {
                     // Albino mice flicker toward pale and less saturated. Charging and a low
                     // battery fade them toward a lightness of 0.9, not the dark 0.1 the other
@@ -1035,14 +1034,14 @@ namespace SelraTor
                 return orig(self);
             }
 
-            int num = self.mouse.abstractCreature.ID.RandomSeed;
+            int seed = self.mouse.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
-            float albinoChance = UnityEngine.Random.value;
+            float abberationRoll = UnityEngine.Random.value;
 
-            if (colorRoll < ColorfulChance || albinoChance < AlbinoChance)
+            if (colorRoll < ColorfulChance || abberationRoll < AlbinoChance)
             {
                 // Skips nine values so the accent hue does not repeat the rolls used for the body.
                 OffsetRandom(9);
@@ -1085,21 +1084,21 @@ namespace SelraTor
                 return orig(self);
             }
 
-            int num = self.mouse.abstractCreature.ID.RandomSeed;
+            int seed = self.mouse.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
-            float albinoChance = UnityEngine.Random.value;
+            float abberationRoll = UnityEngine.Random.value;
 
-            if (albinoChance < AlbinoChance)
+            if (abberationRoll < AlbinoChance)
             {
                 UnityEngine.Random.state = state;
                 if (self.charging == 0f)
                 {
                     return UnityEngine.Color.red;
                 }
-                return UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(1f, 1f, 1f), UnityEngine.Mathf.InverseLerp(0f, 0.25f, self.charging));
+                return UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.white, UnityEngine.Mathf.InverseLerp(0f, 0.25f, self.charging));
             }
             else
             {
@@ -1120,9 +1119,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.worm.abstractCreature.ID.RandomSeed;
+            int seed = self.worm.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -1144,7 +1143,7 @@ namespace SelraTor
                 {
                     self.bodyColor = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
                     self.highLightColor = UnityEngine.Color.Lerp(self.bodyColor, RWCustom.Custom.HSL2RGB(WrappedLerp(0.95f, 1.050f, UnityEngine.Random.value), 1f, 0.5f), UnityEngine.Mathf.Lerp(0.010f, 0.1f, UnityEngine.Random.value));
-                    self.eyeColor = UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f);
+                    self.eyeColor = UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f);
                     self.detailsColor = UnityEngine.Color.Lerp(self.eyeColor, UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0f, 0.9f, UnityEngine.Random.value));
                 }
                 else
@@ -1152,27 +1151,27 @@ namespace SelraTor
                     // Plain colourful flies reuse the game's lightness-based recipe with a new
                     // hue. The recipe below follows the game's own ApplyPalette.
                     self.hue = UnityEngine.Random.value;
-                    float num2 = self.hue;
-                    self.bodyColor = RWCustom.Custom.HSL2RGB(num2, RWCustom.Custom.LerpMap(self.lightness, 0.5f, 1f, 0.9f, 0.5f), UnityEngine.Mathf.Lerp(0.1f, 0.8f, UnityEngine.Mathf.Pow(self.lightness, 2f)));
-                    self.highLightColor = RWCustom.Custom.HSL2RGB(num2, RWCustom.Custom.LerpMap(self.lightness, 0.5f, 1f, 0.5f, 1f), UnityEngine.Mathf.Lerp(0.2f, 1f, self.lightness));
+                    float hue = self.hue;
+                    self.bodyColor = RWCustom.Custom.HSL2RGB(hue, RWCustom.Custom.LerpMap(self.lightness, 0.5f, 1f, 0.9f, 0.5f), UnityEngine.Mathf.Lerp(0.1f, 0.8f, UnityEngine.Mathf.Pow(self.lightness, 2f)));
+                    self.highLightColor = RWCustom.Custom.HSL2RGB(hue, RWCustom.Custom.LerpMap(self.lightness, 0.5f, 1f, 0.5f, 1f), UnityEngine.Mathf.Lerp(0.2f, 1f, self.lightness));
                     // Lighter flies shift the eye and detail hues by up to half a turn: a
                     // lightness of 0.6 or more adds 0.5.
-                    num2 += UnityEngine.Mathf.InverseLerp(0.5f, 0.6f, self.lightness) * 0.5f;
+                    hue += UnityEngine.Mathf.InverseLerp(0.5f, 0.6f, self.lightness) * 0.5f;
                     if (self.cosBools[2])
                     {
-                        self.eyeColor = RWCustom.Custom.HSL2RGB(num2 + 0.5f - self.hueDiv, 1f, UnityEngine.Mathf.Lerp(0.7f, 0.3f, UnityEngine.Mathf.Pow(self.lightness, 1.5f)));
-                        self.detailsColor = RWCustom.Custom.HSL2RGB(num2 + 0.5f + self.hueDiv, 0.8f, 0.4f);
+                        self.eyeColor = RWCustom.Custom.HSL2RGB(hue + 0.5f - self.hueDiv, 1f, UnityEngine.Mathf.Lerp(0.7f, 0.3f, UnityEngine.Mathf.Pow(self.lightness, 1.5f)));
+                        self.detailsColor = RWCustom.Custom.HSL2RGB(hue + 0.5f + self.hueDiv, 0.8f, 0.4f);
                     }
                     else
                     {
-                        self.eyeColor = RWCustom.Custom.HSL2RGB(num2 + 0.5f, 1f, UnityEngine.Mathf.Lerp(0.7f, 0.3f, UnityEngine.Mathf.Pow(self.lightness, 1.5f)));
+                        self.eyeColor = RWCustom.Custom.HSL2RGB(hue + 0.5f, 1f, UnityEngine.Mathf.Lerp(0.7f, 0.3f, UnityEngine.Mathf.Pow(self.lightness, 1.5f)));
                         if (self.cosBools[3])
                         {
-                            self.detailsColor = RWCustom.Custom.HSL2RGB(num2 + 0.5f, 1f, 0.5f);
+                            self.detailsColor = RWCustom.Custom.HSL2RGB(hue + 0.5f, 1f, 0.5f);
                         }
                         else
                         {
-                            self.detailsColor = RWCustom.Custom.HSL2RGB(num2, 1f, 0.5f);
+                            self.detailsColor = RWCustom.Custom.HSL2RGB(hue, 1f, 0.5f);
                         }
                     }
                     // Lightness of exactly 0.5 leaves body and highlight as they are; only values
@@ -1185,7 +1184,7 @@ namespace SelraTor
                     else if (self.lightness > 0.5f)
                     {
                         self.bodyColor = UnityEngine.Color.Lerp(self.bodyColor, palette.fogColor, UnityEngine.Mathf.InverseLerp(0.5f, 1f, self.lightness) * 0.2f);
-                        self.highLightColor = UnityEngine.Color.Lerp(self.bodyColor, new UnityEngine.Color(1f, 1f, 1f), UnityEngine.Mathf.InverseLerp(0.5f, 1f, self.lightness));
+                        self.highLightColor = UnityEngine.Color.Lerp(self.bodyColor, UnityEngine.Color.white, UnityEngine.Mathf.InverseLerp(0.5f, 1f, self.lightness));
                     }
 
                 }
@@ -1203,16 +1202,16 @@ namespace SelraTor
                 {
                     // Vertex position along the mesh from 0 to 1. The sine of its 0.4 power peaks
                     // early, so the highlight is strongest near the front.
-                    float num3 = UnityEngine.Mathf.InverseLerp(0f, (float)((sLeaser.sprites[self.HighLightMesh] as TriangleMesh).verticeColors.Length - 1), (float)k);
-                    (sLeaser.sprites[self.HighLightMesh] as TriangleMesh).verticeColors[k] = UnityEngine.Color.Lerp(self.bodyColor, self.highLightColor, UnityEngine.Mathf.Sin(UnityEngine.Mathf.Pow(num3, 0.4f) * 3.1415927f));
+                    float highlightPos = UnityEngine.Mathf.InverseLerp(0f, (sLeaser.sprites[self.HighLightMesh] as TriangleMesh).verticeColors.Length - 1, k);
+                    (sLeaser.sprites[self.HighLightMesh] as TriangleMesh).verticeColors[k] = UnityEngine.Color.Lerp(self.bodyColor, self.highLightColor, UnityEngine.Mathf.Sin(UnityEngine.Mathf.Pow(highlightPos, 0.4f) * UnityEngine.Mathf.PI));
                 }
                 // Small flies have no body mesh gradient.
                 if (!self.small)
                 {
                     for (int l = 0; l < (sLeaser.sprites[self.BodyMesh] as TriangleMesh).verticeColors.Length; l++)
                     {
-                        float num4 = UnityEngine.Mathf.InverseLerp(0f, (float)((sLeaser.sprites[self.BodyMesh] as TriangleMesh).verticeColors.Length - 1), (float)l);
-                        (sLeaser.sprites[self.BodyMesh] as TriangleMesh).verticeColors[l] = UnityEngine.Color.Lerp(self.bodyColor, UnityEngine.Color.Lerp(self.detailsColor, palette.blackColor, self.cosBools[0] ? UnityEngine.Mathf.Pow(num4, 2f) * 0.85f : 1f), UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(0.3f, 1f, num4), 2f) * (self.cosBools[0] ? 1f : 0.6f));
+                        float bodyPos = UnityEngine.Mathf.InverseLerp(0f, (sLeaser.sprites[self.BodyMesh] as TriangleMesh).verticeColors.Length - 1, l);
+                        (sLeaser.sprites[self.BodyMesh] as TriangleMesh).verticeColors[l] = UnityEngine.Color.Lerp(self.bodyColor, UnityEngine.Color.Lerp(self.detailsColor, palette.blackColor, self.cosBools[0] ? UnityEngine.Mathf.Pow(bodyPos, 2f) * 0.85f : 1f), UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(0.3f, 1f, bodyPos), 2f) * (self.cosBools[0] ? 1f : 0.6f));
                     }
                 }
                 for (int m = 0; m < self.wings.GetLength(0); m++)
@@ -1221,8 +1220,8 @@ namespace SelraTor
                     {
                         (sLeaser.sprites[self.WingSprite(m, n)] as CustomFSprite).verticeColors[2] = UnityEngine.Color.Lerp(palette.fogColor, self.detailsColor, 0.5f);
                         (sLeaser.sprites[self.WingSprite(m, n)] as CustomFSprite).verticeColors[3] = UnityEngine.Color.Lerp(palette.fogColor, self.detailsColor, 0.5f);
-                        (sLeaser.sprites[self.WingSprite(m, n)] as CustomFSprite).verticeColors[0] = UnityEngine.Color.Lerp(self.cosBools[1] ? self.eyeColor : palette.fogColor, new UnityEngine.Color(1f, 1f, 1f), self.cosBools[1] ? 0.35f : 0.5f);
-                        (sLeaser.sprites[self.WingSprite(m, n)] as CustomFSprite).verticeColors[1] = UnityEngine.Color.Lerp(self.cosBools[1] ? self.eyeColor : palette.fogColor, new UnityEngine.Color(1f, 1f, 1f), self.cosBools[1] ? 0.35f : 0.5f);
+                        (sLeaser.sprites[self.WingSprite(m, n)] as CustomFSprite).verticeColors[0] = UnityEngine.Color.Lerp(self.cosBools[1] ? self.eyeColor : palette.fogColor, UnityEngine.Color.white, self.cosBools[1] ? 0.35f : 0.5f);
+                        (sLeaser.sprites[self.WingSprite(m, n)] as CustomFSprite).verticeColors[1] = UnityEngine.Color.Lerp(self.cosBools[1] ? self.eyeColor : palette.fogColor, UnityEngine.Color.white, self.cosBools[1] ? 0.35f : 0.5f);
                     }
                 }
             }
@@ -1241,9 +1240,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.bug.abstractCreature.ID.RandomSeed;
+            int seed = self.bug.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;     
             // Read before either branch so the rolls after it stay in the same positions whatever
@@ -1314,7 +1313,7 @@ namespace SelraTor
                 {
                     if (abberationRoll < AlbinoChance)
                     {
-                        sLeaser.sprites[self.EyeSprite(i)].color = UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f);
+                        sLeaser.sprites[self.EyeSprite(i)].color = UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f);
                     }
                     else
                     {
@@ -1329,7 +1328,7 @@ namespace SelraTor
                 {
                     for (int j = 0; j < (sLeaser.sprites[self.AntennaSprite(i)] as TriangleMesh).verticeColors.Length; j++)
                     {
-                        (sLeaser.sprites[self.AntennaSprite(i)] as TriangleMesh).verticeColors[j] = UnityEngine.Color.Lerp(self.blackColor, self.antennaTipColor, (float)j / (float)((sLeaser.sprites[self.AntennaSprite(i)] as TriangleMesh).verticeColors.Length - 1));
+                        (sLeaser.sprites[self.AntennaSprite(i)] as TriangleMesh).verticeColors[j] = UnityEngine.Color.Lerp(self.blackColor, self.antennaTipColor, (float)j / ((sLeaser.sprites[self.AntennaSprite(i)] as TriangleMesh).verticeColors.Length - 1));
                     }
                 }
             }
@@ -1348,15 +1347,12 @@ namespace SelraTor
             }
             else
             {
-                int num = self.cicada.abstractCreature.ID.RandomSeed;
+                int seed = self.cicada.abstractCreature.ID.RandomSeed;
                 UnityEngine.Random.State state = UnityEngine.Random.state;
-                UnityEngine.Random.InitState(num);
+                UnityEngine.Random.InitState(seed);
 
                 float colorRoll = UnityEngine.Random.value;
                 float abberationRoll = UnityEngine.Random.value;
-
-                // Declared but not read below.
-                RoomPalette foliagePalette = palette;
 
                 if (colorRoll < ColorfulChance || abberationRoll < AlbinoChance)
                 {
@@ -1378,7 +1374,7 @@ namespace SelraTor
 
                     if (abberationRoll < AlbinoChance)
                     {
-                        self.eyeColor = UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f);
+                        self.eyeColor = UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f);
                         UnityEngine.Color tentacleColor;
                         // The two genders are inverted: one becomes black with red eyes, the other
                         // pale with red eyes.
@@ -1387,7 +1383,7 @@ namespace SelraTor
                             sLeaser.sprites[self.BodySprite].color = palette.blackColor;
                             sLeaser.sprites[self.HeadSprite].color = palette.blackColor;
                             tentacleColor = palette.blackColor;
-                            sLeaser.sprites[self.HighlightSprite].color = UnityEngine.Color.Lerp(palette.blackColor, new UnityEngine.Color(1f, 1f, 1f), 0.14f);
+                            sLeaser.sprites[self.HighlightSprite].color = UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.14f);
                             sLeaser.sprites[self.EyesASprite].color = self.eyeColor;
                             sLeaser.sprites[self.EyesBSprite].color = palette.blackColor;
                         }
@@ -1396,9 +1392,9 @@ namespace SelraTor
                             sLeaser.sprites[self.BodySprite].color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
                             sLeaser.sprites[self.HeadSprite].color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
                             tentacleColor = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
-                            sLeaser.sprites[self.HighlightSprite].color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f), new UnityEngine.Color(0f, 0f, 0f), 0.14f);
+                            sLeaser.sprites[self.HighlightSprite].color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f), UnityEngine.Color.black, 0.14f);
                             sLeaser.sprites[self.EyesASprite].color = self.eyeColor;
-                            sLeaser.sprites[self.EyesBSprite].color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f), new UnityEngine.Color(0f, 0f, 0f), 0.7f);
+                            sLeaser.sprites[self.EyesBSprite].color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f), UnityEngine.Color.black, 0.7f);
                         }
 
                         for (int i = 0; i < 2; i++)
@@ -1431,9 +1427,9 @@ namespace SelraTor
                 return; 
             }
 
-            int num = self.snail.abstractCreature.ID.RandomSeed;
+            int seed = self.snail.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
 
@@ -1459,9 +1455,9 @@ namespace SelraTor
             }
             else
             {
-                int num = self.fish.abstractCreature.ID.RandomSeed;
+                int seed = self.fish.abstractCreature.ID.RandomSeed;
                 UnityEngine.Random.State state = UnityEngine.Random.state;
-                UnityEngine.Random.InitState(num);
+                UnityEngine.Random.InitState(seed);
                 //this doesn't act exactly like the game but it's close enough, because the random state won't update in the time in between when things are initialized and applypalette is called
 
                 float colorRoll = UnityEngine.Random.value;
@@ -1531,18 +1527,18 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.fish.abstractCreature.ID.RandomSeed;
+            int seed = self.fish.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
 
             if (colorRoll < ColorfulChance || abberationRoll < AlbinoChance)
             {
-                UnityEngine.Color color = palette.blackColor;
-                UnityEngine.Color color2 = color;
-                UnityEngine.Color color3 = RWCustom.Custom.HSL2RGB(0.83f, 1f, 0.5f);
+                UnityEngine.Color bodyColor = palette.blackColor;
+                UnityEngine.Color tipColor = bodyColor;
+                UnityEngine.Color shinyColor = RWCustom.Custom.HSL2RGB(0.83f, 1f, 0.5f);
                 // This roll is taken whatever the outcome, so the colour rolls after it do not
                 // shift.
                 float rng = UnityEngine.Random.value;
@@ -1550,37 +1546,37 @@ namespace SelraTor
                 // Fish the game already marks as albino get the pale body as well.
                 if (abberationRoll < AlbinoChance || self.Albino)
                 {
-                    color = UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.87f);
+                    bodyColor = UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.87f);
                     // Three out of four albino fish get red tips; the rest fade to body colour.
-                    color2 = rng < 0.75f ? UnityEngine.Color.red : color;
-                    sLeaser.sprites[self.BodySprite].color = color;
+                    tipColor = rng < 0.75f ? UnityEngine.Color.red : bodyColor;
+                    sLeaser.sprites[self.BodySprite].color = bodyColor;
                 }
 
                 if (colorRoll < ColorfulChance)
                 {
-                    color3 = RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, 1f, UnityEngine.Mathf.Lerp(0.4f, 0.6f, UnityEngine.Random.value));
+                    shinyColor = RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, 1f, UnityEngine.Mathf.Lerp(0.4f, 0.6f, UnityEngine.Random.value));
                     // For colourful fish, the tips take the random colour, with the same 75% odds.
-                    color2 = rng < 0.75f ? color3 : color;
+                    tipColor = rng < 0.75f ? shinyColor : bodyColor;
                 }
 
-                self.fish.iVars.eyeColor = (abberationRoll < AlbinoChance || self.Albino) ? UnityEngine.Color.red : color3;
+                self.fish.iVars.eyeColor = (abberationRoll < AlbinoChance || self.Albino) ? UnityEngine.Color.red : shinyColor;
 
                 for (int i = 0; i < 2; i++)
                 {
                     for (int j = 0; j < (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length; j++)
                     {
-                        (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors[j] = UnityEngine.Color.Lerp(color, color2, UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(3f, (float)((sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length - 1), (float)j), 2f) * 0.5f);
+                        (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors[j] = UnityEngine.Color.Lerp(bodyColor, tipColor, UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(3f, (sLeaser.sprites[self.TentacleSprite(i)] as TriangleMesh).verticeColors.Length - 1, j), 2f) * 0.5f);
                     }
-                    sLeaser.sprites[self.EyeSprite(i, 0)].color = color;
-                    sLeaser.sprites[self.EyeSprite(i, 1)].color = color;
-                    sLeaser.sprites[self.FlipperSprite(i)].color = color;
+                    sLeaser.sprites[self.EyeSprite(i, 0)].color = bodyColor;
+                    sLeaser.sprites[self.EyeSprite(i, 1)].color = bodyColor;
+                    sLeaser.sprites[self.FlipperSprite(i)].color = bodyColor;
                     // Whisker gradients also start at vertex 3 and use a square-root curve, so the
                     // colour comes in sooner, reaching at most 65%.
                     for (int k = 0; k < self.fish.iVars.whiskers; k++)
                     {
                         for (int l = 0; l < (sLeaser.sprites[self.WhiskerSprite(i, k)] as TriangleMesh).verticeColors.Length; l++)
                         {
-                            (sLeaser.sprites[self.WhiskerSprite(i, k)] as TriangleMesh).verticeColors[l] = UnityEngine.Color.Lerp(color, color2, UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(3f, (float)((sLeaser.sprites[self.WhiskerSprite(i, k)] as TriangleMesh).verticeColors.Length - 1), (float)l), 0.5f) * 0.65f);
+                            (sLeaser.sprites[self.WhiskerSprite(i, k)] as TriangleMesh).verticeColors[l] = UnityEngine.Color.Lerp(bodyColor, tipColor, UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(3f, (sLeaser.sprites[self.WhiskerSprite(i, k)] as TriangleMesh).verticeColors.Length - 1, l), 0.5f) * 0.65f);
                         }
                     }
                 }
@@ -1600,9 +1596,9 @@ namespace SelraTor
             }
             else
             {
-                int num = self.myYeek.abstractCreature.ID.RandomSeed;
+                int seed = self.myYeek.abstractCreature.ID.RandomSeed;
                 UnityEngine.Random.State state = UnityEngine.Random.state;
-                UnityEngine.Random.InitState(num);
+                UnityEngine.Random.InitState(seed);
 
                 float colorRoll = UnityEngine.Random.value;
                 float abberationRoll = UnityEngine.Random.value;
@@ -1654,25 +1650,25 @@ namespace SelraTor
                         self.featherColor = UnityEngine.Color.Lerp(self.featherColor, personality.nervous > personality.bravery ? UnityEngine.Color.black : UnityEngine.Color.white, groupLeaderPotential * UnityEngine.Random.Range(0.4f, 0.6f));
                     }
 
-                    UnityEngine.Color vector = RWCustom.Custom.HSL2RGB(featherColorKey, featherColorS, featherColorV);
-                    UnityEngine.Color vector2 = RWCustom.Custom.HSL2RGB(WrapValue(featherColorKey - 0.03f), UnityEngine.Mathf.Clamp(featherColorS * 1.5f, 0f, 1f), UnityEngine.Mathf.Clamp(featherColorV * 1.3f, 0f, 1f));
-                    UnityEngine.Color color = RWCustom.Custom.HSL2RGB(WrapValue(featherColorKey - 0.07f), UnityEngine.Mathf.Clamp(featherColorS * 0.5f, 0f, 1f), UnityEngine.Mathf.Clamp(featherColorV * 0.68f, 0f, 1f));
-                    UnityEngine.Color color2 = RWCustom.Custom.HSL2RGB(featherColorKey, UnityEngine.Mathf.Clamp(featherColorS * 0.85f, 0f, 1f), UnityEngine.Mathf.Clamp(featherColorV * 1.74f, 0f, 1f));
+                    UnityEngine.Color furTint = RWCustom.Custom.HSL2RGB(featherColorKey, featherColorS, featherColorV);
+                    UnityEngine.Color tailHighlight = RWCustom.Custom.HSL2RGB(WrapValue(featherColorKey - 0.03f), UnityEngine.Mathf.Clamp(featherColorS * 1.5f, 0f, 1f), UnityEngine.Mathf.Clamp(featherColorV * 1.3f, 0f, 1f));
+                    UnityEngine.Color headfurTint = RWCustom.Custom.HSL2RGB(WrapValue(featherColorKey - 0.07f), UnityEngine.Mathf.Clamp(featherColorS * 0.5f, 0f, 1f), UnityEngine.Mathf.Clamp(featherColorV * 0.68f, 0f, 1f));
+                    UnityEngine.Color beakTint = RWCustom.Custom.HSL2RGB(featherColorKey, UnityEngine.Mathf.Clamp(featherColorS * 0.85f, 0f, 1f), UnityEngine.Mathf.Clamp(featherColorV * 1.74f, 0f, 1f));
 
-                    self.furColor = UnityEngine.Color.Lerp(self.featherColor, vector, 0.33f + personality.energy * 0.25f);
-                    self.tailHighlightColor = vector2;
-                    UnityEngine.Color color3 = UnityEngine.Color.Lerp(self.featherColor, new UnityEngine.Color(0.38f, 0.37f, 0.35f), 0.33f + personality.aggression * 0.25f);
+                    self.furColor = UnityEngine.Color.Lerp(self.featherColor, furTint, 0.33f + personality.energy * 0.25f);
+                    self.tailHighlightColor = tailHighlight;
+                    UnityEngine.Color furBase = UnityEngine.Color.Lerp(self.featherColor, new UnityEngine.Color(0.38f, 0.37f, 0.35f), 0.33f + personality.aggression * 0.25f);
                     if (personality.nervous > personality.bravery)
                     {
                         // Albino reverses the usual contrast, so nervous albino yeeks darken and
                         // brave ones lighten.
-                        color3 = UnityEngine.Color.Lerp(color3, albino ? UnityEngine.Color.black : UnityEngine.Color.white, personality.nervous * 0.5f);
+                        furBase = UnityEngine.Color.Lerp(furBase, albino ? UnityEngine.Color.black : UnityEngine.Color.white, personality.nervous * 0.5f);
                     }
                     else
                     {
-                        color3 = UnityEngine.Color.Lerp(color3, albino ? UnityEngine.Color.white : UnityEngine.Color.black, personality.bravery * 0.5f);
+                        furBase = UnityEngine.Color.Lerp(furBase, albino ? UnityEngine.Color.white : UnityEngine.Color.black, personality.bravery * 0.5f);
                     }
-                    self.furColor = UnityEngine.Color.Lerp(color3, self.furColor, personality.sympathy);
+                    self.furColor = UnityEngine.Color.Lerp(furBase, self.furColor, personality.sympathy);
                     if (albino)
                     {
                         self.furColor = UnityEngine.Color.Lerp(self.furColor, personality.nervous > personality.bravery ? UnityEngine.Color.black : UnityEngine.Color.white, UnityEngine.Random.Range(0.3f, 0.75f));
@@ -1681,13 +1677,13 @@ namespace SelraTor
                     {
                         self.furColor = UnityEngine.Color.Lerp(self.furColor, UnityEngine.Color.white, UnityEngine.Random.Range(0.3f, 0.75f));
                     }
-                    self.HeadfurColor = UnityEngine.Color.Lerp(self.furColor + new UnityEngine.Color(0.1f, 0.1f, 0.1f), self.furColor + color, personality.bravery);
+                    self.HeadfurColor = UnityEngine.Color.Lerp(self.furColor + new UnityEngine.Color(0.1f, 0.1f, 0.1f), self.furColor + headfurTint, personality.bravery);
                     self.HeadfurColor = UnityEngine.Color.Lerp(self.furColor, self.HeadfurColor, personality.dominance);
-                    self.beakColor = UnityEngine.Color.Lerp(self.furColor, color2, 0.6f + personality.dominance / 3f);
+                    self.beakColor = UnityEngine.Color.Lerp(self.furColor, beakTint, 0.6f + personality.dominance / 3f);
                     // The feather colour is overwritten with the tail highlight only after every
                     // fur and beak colour above has been derived from the earlier feather colour.
                     self.featherColor = self.tailHighlightColor;
-                    self.trueEyeColor = albino ? UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f) : self.featherColor;
+                    self.trueEyeColor = albino ? UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f) : self.featherColor;
                     self.plumageGraphic = 2;
                     // Range(0, 7) on ints never returns 7, so this loop ends on 0, 3, 4, 5 or 6.
                     // The start value of 2 makes sure it runs at least once.
@@ -1695,14 +1691,14 @@ namespace SelraTor
                     {
                         self.plumageGraphic = UnityEngine.Random.Range(0, 7);
                     }
-                    float num2 = UnityEngine.Random.Range(0.5f, UnityEngine.Mathf.Clamp(groupLeaderPotential, 0.6f, 1.2f));
+                    float featherScale = UnityEngine.Random.Range(0.5f, UnityEngine.Mathf.Clamp(groupLeaderPotential, 0.6f, 1.2f));
                     // Gives 3 or 4 feathers, because the upper bound is exclusive.
-                    int num3 = UnityEngine.Random.Range(3, 5);
+                    int featherCount = UnityEngine.Random.Range(3, 5);
                     // Feathers are added in descending index, each knowing the total count.
-                    for (int i = num3; i > 0; i--)
+                    for (int i = featherCount; i > 0; i--)
                     {
-                        MoreSlugcats.YeekGraphics.YeekFeather item = new MoreSlugcats.YeekGraphics.YeekFeather(self.myYeek.bodyChunks[0].pos, self, i, num3);
-                        item.featherScaler = num2 * 2f;
+                        MoreSlugcats.YeekGraphics.YeekFeather item = new MoreSlugcats.YeekGraphics.YeekFeather(self.myYeek.bodyChunks[0].pos, self, i, featherCount);
+                        item.featherScaler = featherScale * 2f;
                         self.bodyFeathers.Add(item);
                     }
                 }
@@ -1726,17 +1722,17 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.worm.abstractCreature.ID.RandomSeed;
+            int seed = self.worm.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
-            float num2 = UnityEngine.Random.value;
+            UnityEngine.Random.InitState(seed);
+            float abberationRoll = UnityEngine.Random.value;
 
             // The same first-roll test as GarbageWormApplyPaletteHook, so the eyes and the pale
             // body always go together.
-            if (num2 < AlbinoChance)
+            if (abberationRoll < AlbinoChance)
             {
-                sLeaser.sprites[0].color = self.worm.AI.showAsAngry ? new UnityEngine.Color(1f, 0f, 0f) : UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f);
-                sLeaser.sprites[3].color = self.worm.AI.showAsAngry ? new UnityEngine.Color(1f, 0f, 0f) : UnityEngine.Color.Lerp(UnityEngine.Color.red , new UnityEngine.Color(0f, 0f, 0f), 0.3f);
+                sLeaser.sprites[0].color = self.worm.AI.showAsAngry ? UnityEngine.Color.red : UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f);
+                sLeaser.sprites[3].color = self.worm.AI.showAsAngry ? UnityEngine.Color.red : UnityEngine.Color.Lerp(UnityEngine.Color.red , UnityEngine.Color.black, 0.3f);
             }
 
             UnityEngine.Random.state = state;
@@ -1750,12 +1746,12 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.worm.abstractCreature.ID.RandomSeed;
+            int seed = self.worm.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
-            float num2 = UnityEngine.Random.value;
+            UnityEngine.Random.InitState(seed);
+            float abberationRoll = UnityEngine.Random.value;
 
-            if (num2 < AlbinoChance)
+            if (abberationRoll < AlbinoChance)
             {
                 sLeaser.sprites[1].color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
                 sLeaser.sprites[2].color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
@@ -1775,9 +1771,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.deer.abstractCreature.ID.RandomSeed;
+            int seed = self.deer.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -1785,17 +1781,17 @@ namespace SelraTor
             if (colorRoll < UnityEngine.Mathf.Lerp(ColorfulChance, 1f, 0.1f) || abberationRoll < UnityEngine.Mathf.Lerp(AlbinoChance, 1f, 0.1f))
             {
                 // The default eye colour is orange.
-                UnityEngine.Color vector = new UnityEngine.Color(1f, 0.7f, 0.0f);
+                UnityEngine.Color eyeColor = new UnityEngine.Color(1f, 0.7f, 0.0f);
                 if (abberationRoll < UnityEngine.Mathf.Lerp(AlbinoChance, 1f, 0.1f))
                 {
                     self.bodyColor = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
-                    vector = UnityEngine.Color.red;
+                    eyeColor = UnityEngine.Color.red;
                 }
                 // This runs after the albino branch, so an albino deer that is also colourful
                 // keeps the pale body but gets random eyes.
                 if (colorRoll < UnityEngine.Mathf.Lerp(ColorfulChance, 1f, 0.1f))
                 {
-                    vector = RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Mathf.Lerp(0.8f, 1f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.4f, 0.6f, UnityEngine.Random.value));
+                    eyeColor = RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Mathf.Lerp(0.8f, 1f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.4f, 0.6f, UnityEngine.Random.value));
                 }
 
                 for (int i = 0; i < 5; i++)
@@ -1819,12 +1815,12 @@ namespace SelraTor
                     if (abberationRoll < UnityEngine.Mathf.Lerp(AlbinoChance, 1f, 0.1f))
                     {
                         // Albino eyes are a dark red, with the second eye sprite darker still.
-                        sLeaser.sprites[self.EyeSprite(j, 0)].color = UnityEngine.Color.Lerp(vector, new UnityEngine.Color(0f, 0f, 0f), 0.3f);
-                        sLeaser.sprites[self.EyeSprite(j, 1)].color = UnityEngine.Color.Lerp(vector, new UnityEngine.Color(0f, 0f, 0f), 0.8f);
+                        sLeaser.sprites[self.EyeSprite(j, 0)].color = UnityEngine.Color.Lerp(eyeColor, UnityEngine.Color.black, 0.3f);
+                        sLeaser.sprites[self.EyeSprite(j, 1)].color = UnityEngine.Color.Lerp(eyeColor, UnityEngine.Color.black, 0.8f);
                     }
                     else
                     {
-                        sLeaser.sprites[self.EyeSprite(j, 0)].color = vector;
+                        sLeaser.sprites[self.EyeSprite(j, 0)].color = eyeColor;
                         sLeaser.sprites[self.EyeSprite(j, 1)].color = self.bodyColor;
                     }
                 }
@@ -1857,33 +1853,33 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.pole.abstractCreature.ID.RandomSeed;
+            int seed = self.pole.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
-            float num2 = UnityEngine.Random.value;
+            UnityEngine.Random.InitState(seed);
+            float colorRoll = UnityEngine.Random.value;
 
-            if (num2 < UnityEngine.Mathf.Lerp(ColorfulChance, 1f, 0.05f))
+            if (colorRoll < UnityEngine.Mathf.Lerp(ColorfulChance, 1f, 0.05f))
             {
                 // The same leaf base colour the game uses: black blended toward the mimic colour.
-                UnityEngine.Color b = UnityEngine.Color.Lerp(self.blackColor, self.mimicColor, UnityEngine.Mathf.Lerp(self.lastLookLikeAPole, self.lookLikeAPole, timeStacker));
+                UnityEngine.Color leafColor = UnityEngine.Color.Lerp(self.blackColor, self.mimicColor, UnityEngine.Mathf.Lerp(self.lastLookLikeAPole, self.lookLikeAPole, timeStacker));
                 HSLColor hSLColor = new HSLColor(UnityEngine.Random.value, 1f, UnityEngine.Mathf.Lerp(0.4f, 0.5f, UnityEngine.Random.value));
                 for (int i = 0; i < self.leafPairs; i++)
                 {
                     // Very colourful plants roll a new hue for each leaf pair; the others use one
                     // hue for all of them.
-                    if (num2 < VeryColorfulChance)
+                    if (colorRoll < VeryColorfulChance)
                     {
                         hSLColor = new HSLColor(UnityEngine.Random.value, 1f, UnityEngine.Mathf.Lerp(0.4f, 0.5f, UnityEngine.Random.value));
                     }
                     for (int j = 0; j < 2; j++)
                     {
-                        sLeaser.sprites[self.LeafSprite(i, j)].color = b;
+                        sLeaser.sprites[self.LeafSprite(i, j)].color = leafColor;
                         if (i < self.decoratedLeafPairs)
                         {
                             // The decorations fade back toward the leaf colour over the second
                             // half of the decorated pairs. The first half, rounded down by integer
                             // division, stays fully coloured.
-                            sLeaser.sprites[self.LeafDecorationSprite(i, j)].color = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(hSLColor.hue, hSLColor.saturation, hSLColor.lightness), b, UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(self.decoratedLeafPairs / 2, self.decoratedLeafPairs, i), 0.6f));
+                            sLeaser.sprites[self.LeafDecorationSprite(i, j)].color = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(hSLColor.hue, hSLColor.saturation, hSLColor.lightness), leafColor, UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(self.decoratedLeafPairs / 2, self.decoratedLeafPairs, i), 0.6f));
                         }
                     }
                 }
@@ -1904,15 +1900,15 @@ namespace SelraTor
             }
             else
             {
-                int num2 = self.plant.abstractCreature.ID.RandomSeed;
+                int seed = self.plant.abstractCreature.ID.RandomSeed;
                 UnityEngine.Random.State state = UnityEngine.Random.state;
-                UnityEngine.Random.InitState(num2);
+                UnityEngine.Random.InitState(seed);
 
                 float colorRoll = UnityEngine.Random.value;
 
                 // Both end hues are rolled even when unused, so the sequence stays the same.
-                float y = UnityEngine.Random.value;
-                float y2 = UnityEngine.Random.value;
+                float startHue = UnityEngine.Random.value;
+                float endHue = UnityEngine.Random.value;
                 // Sprite 0 is black; the danglers use sprites 1 onward, which is why j + 1 is used
                 // below.
                 sLeaser.sprites[0].color = palette.blackColor;
@@ -1921,7 +1917,7 @@ namespace SelraTor
                     UnityEngine.Color color;
                     if (colorRoll < UnityEngine.Mathf.Lerp(ColorfulChance, 1f, 0.05f))
                     {
-                        color = RWCustom.Custom.HSL2RGB(UnityEngine.Mathf.Lerp(y, y2, UnityEngine.Mathf.Pow(self.danglerProps[j, 0], 1.6f)), 1f, UnityEngine.Mathf.Lerp(0f, 0.5f, self.danglerProps[j, 0]));
+                        color = RWCustom.Custom.HSL2RGB(UnityEngine.Mathf.Lerp(startHue, endHue, UnityEngine.Mathf.Pow(self.danglerProps[j, 0], 1.6f)), 1f, UnityEngine.Mathf.Lerp(0f, 0.5f, self.danglerProps[j, 0]));
                     }
                     else if (rCam.room != null && rCam.room.world.region != null && rCam.room.world.region.regionParams.kelpColor.HasValue)
                     {
@@ -1952,9 +1948,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.lizard.abstractCreature.ID.RandomSeed;
+            int seed = self.lizard.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -2018,9 +2014,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.lizard.abstractCreature.ID.RandomSeed;
+            int seed = self.lizard.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
             // The third roll is separate from the colour rolls, so legendary status does not
@@ -2029,8 +2025,8 @@ namespace SelraTor
 
             if (cyanLizardColorRoll < LegendaryChance && self.lizard.Template.type == CreatureTemplate.Type.CyanLizard)
             {
-                UnityEngine.Vector3 vector = RWCustom.Custom.RGB2HSL(self.lizard.effectColor);
-                HSLColor hslColor = new HSLColor(vector.x, vector.y, vector.z);
+                UnityEngine.Vector3 hsl = RWCustom.Custom.RGB2HSL(self.lizard.effectColor);
+                HSLColor hslColor = new HSLColor(hsl.x, hsl.y, hsl.z);
                 hslColor.hue = WrappedIncrement(hslColor.hue, 0.001f);
                 self.lizard.effectColor = hslColor.rgb;
             }
@@ -2049,9 +2045,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.lizard.abstractCreature.ID.RandomSeed;
+            int seed = self.lizard.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -2075,7 +2071,7 @@ namespace SelraTor
                 self.ColorBody(sLeaser, self.palette.blackColor);
                 // Sprite SpriteHeadStart + 4 gets dark red eyes, except on black lizards, which
                 // get the pale colour.
-                sLeaser.sprites[self.SpriteHeadStart + 4].color = self.lizard.Template.type != CreatureTemplate.Type.BlackLizard ? UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f) : UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
+                sLeaser.sprites[self.SpriteHeadStart + 4].color = self.lizard.Template.type != CreatureTemplate.Type.BlackLizard ? UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f) : UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
 
                 for (int i = 0; i < self.cosmetics.Count; i++)
                 {
@@ -2106,9 +2102,9 @@ namespace SelraTor
 
             if (self.lizard.Template.type == CreatureTemplate.Type.WhiteLizard)
             {
-                int num = self.lizard.abstractCreature.ID.RandomSeed;
+                int seed = self.lizard.abstractCreature.ID.RandomSeed;
                 UnityEngine.Random.State state = UnityEngine.Random.state;
-                UnityEngine.Random.InitState(num);
+                UnityEngine.Random.InitState(seed);
 
                 float colorRoll = UnityEngine.Random.value;
                 float abberationRoll = UnityEngine.Random.value;
@@ -2121,24 +2117,24 @@ namespace SelraTor
                     if (self.whiteFlicker > 0 && (self.whiteFlicker > 15 || self.everySecondDraw))
                     {
                         UnityEngine.Random.state = state;
-                        return new UnityEngine.Color(1f, 1f, 1f);
+                        return UnityEngine.Color.white;
                     }
                     // Blink value: a sine of the blink phase raised to a power that grows with
                     // excitement, then taken from 1.
-                    float num2 = 1f - UnityEngine.Mathf.Pow(0.5f + 0.5f * UnityEngine.Mathf.Sin(UnityEngine.Mathf.Lerp(self.lastBlink, self.blink, timeStacker) * 2f * 3.1415927f), 1.5f + self.lizard.AI.excitement * 1.5f);
+                    float headColorBlend = 1f - UnityEngine.Mathf.Pow(0.5f + 0.5f * UnityEngine.Mathf.Sin(UnityEngine.Mathf.Lerp(self.lastBlink, self.blink, timeStacker) * 2f * UnityEngine.Mathf.PI), 1.5f + self.lizard.AI.excitement * 1.5f);
                     if (self.headColorSetter != 0f)
                     {
-                        num2 = UnityEngine.Mathf.Lerp(num2, (self.headColorSetter > 0f) ? 1f : 0f, UnityEngine.Mathf.Abs(self.headColorSetter));
+                        headColorBlend = UnityEngine.Mathf.Lerp(headColorBlend, (self.headColorSetter > 0f) ? 1f : 0f, UnityEngine.Mathf.Abs(self.headColorSetter));
                     }
                     if (self.flicker > 10)
                     {
-                        num2 = self.flickerColor;
+                        headColorBlend = self.flickerColor;
                     }
 
                     // Voice visualisation pulls the blend toward its own curve, in proportion to
                     // the current intensity.
-                    num2 = UnityEngine.Mathf.Lerp(num2, UnityEngine.Mathf.Pow(UnityEngine.Mathf.Max(0f, UnityEngine.Mathf.Lerp(self.lastVoiceVisualization, self.voiceVisualization, timeStacker)), 0.75f), UnityEngine.Mathf.Lerp(self.lastVoiceVisualizationIntensity, self.voiceVisualizationIntensity, timeStacker));
-                    UnityEngine.Color returned = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(new UnityEngine.Color(0f, 0f, 0f), self.whiteCamoColor, self.whiteCamoColorAmount), self.HeadColor2, num2);
+                    headColorBlend = UnityEngine.Mathf.Lerp(headColorBlend, UnityEngine.Mathf.Pow(UnityEngine.Mathf.Max(0f, UnityEngine.Mathf.Lerp(self.lastVoiceVisualization, self.voiceVisualization, timeStacker)), 0.75f), UnityEngine.Mathf.Lerp(self.lastVoiceVisualizationIntensity, self.voiceVisualizationIntensity, timeStacker));
+                    UnityEngine.Color returned = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(UnityEngine.Color.black, self.whiteCamoColor, self.whiteCamoColorAmount), self.HeadColor2, headColorBlend);
 
                     UnityEngine.Random.state = state;
                     return returned;
@@ -2161,9 +2157,9 @@ namespace SelraTor
 
             if (self.lizard.Template.type == CreatureTemplate.Type.WhiteLizard)
             {
-                int num = self.lizard.abstractCreature.ID.RandomSeed;
+                int seed = self.lizard.abstractCreature.ID.RandomSeed;
                 UnityEngine.Random.State state = UnityEngine.Random.state;
-                UnityEngine.Random.InitState(num);
+                UnityEngine.Random.InitState(seed);
 
                 float colorRoll = UnityEngine.Random.value;
                 float abberationRoll = UnityEngine.Random.value;
@@ -2171,7 +2167,7 @@ namespace SelraTor
 
                 if (abberationRoll < AlbinoChance)
                 {
-                    UnityEngine.Color returned = UnityEngine.Color.Lerp(new UnityEngine.Color(0f, 0f, 0f), self.whiteCamoColor, self.whiteCamoColorAmount);
+                    UnityEngine.Color returned = UnityEngine.Color.Lerp(UnityEngine.Color.black, self.whiteCamoColor, self.whiteCamoColorAmount);
                     UnityEngine.Random.state = state;
                     return returned;
                 }
@@ -2193,9 +2189,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.centipede.abstractCreature.ID.RandomSeed;
+            int seed = self.centipede.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -2205,16 +2201,16 @@ namespace SelraTor
                 // Skips five values so the wing hue does not repeat the rolls the palette hook
                 // uses.
                 OffsetRandom(5);
-                float num2 = 0f;
+                float wingHue = 0f;
                 if (abberationRoll < AlbinoChance)
                 {
                     // Albino wings get a hue of 0.03; colourful wings replace it with a random
                     // hue.
-                    num2 = 0.03f;
+                    wingHue = 0.03f;
                 }
                 if (colorRoll < ColorfulChance)
                 {
-                    num2 = UnityEngine.Random.value;
+                    wingHue = UnityEngine.Random.value;
                 }
 
                 //From base game CentipedeGraphics but copied the wing part and added a bit to it
@@ -2222,41 +2218,41 @@ namespace SelraTor
                 {
                     for (int k = 0; k < self.wingPairs; k++)
                     {
-                        UnityEngine.Vector2 vector;
+                        UnityEngine.Vector2 direction;
                         if (k == 0)
                         {
-                            vector = RWCustom.Custom.DirVec(self.ChunkDrawPos(0, timeStacker), self.ChunkDrawPos(1, timeStacker));
+                            direction = RWCustom.Custom.DirVec(self.ChunkDrawPos(0, timeStacker), self.ChunkDrawPos(1, timeStacker));
                         }
                         else
                         {
-                            vector = RWCustom.Custom.DirVec(self.ChunkDrawPos(k - 1, timeStacker), self.ChunkDrawPos(k, timeStacker));
+                            direction = RWCustom.Custom.DirVec(self.ChunkDrawPos(k - 1, timeStacker), self.ChunkDrawPos(k, timeStacker));
                         }
-                        UnityEngine.Vector2 vector2 = RWCustom.Custom.PerpendicularVector(vector);
-                        UnityEngine.Vector2 vector3 = self.RotatAtChunk(k, timeStacker);
-                        UnityEngine.Vector2 vector4 = self.WingPos(j, k, vector, vector2, vector3, timeStacker);
-                        UnityEngine.Vector2 vector5 = self.ChunkDrawPos(k, timeStacker) + ((PhysicalObject)self.centipede).bodyChunks[k].rad * ((j == 0) ? (-1f) : 1f) * vector2 * vector3.y;
-                        UnityEngine.Vector2 normalized = RWCustom.Custom.DegToVec(RWCustom.Custom.AimFromOneVectorToAnother(vector4, vector5) + RWCustom.Custom.VecToDeg(vector3));
+                        UnityEngine.Vector2 perpendicular = RWCustom.Custom.PerpendicularVector(direction);
+                        UnityEngine.Vector2 rotation = self.RotatAtChunk(k, timeStacker);
+                        UnityEngine.Vector2 wingPos = self.WingPos(j, k, direction, perpendicular, rotation, timeStacker);
+                        UnityEngine.Vector2 wingRoot = self.ChunkDrawPos(k, timeStacker) + self.centipede.bodyChunks[k].rad * ((j == 0) ? (-1f) : 1f) * perpendicular * rotation.y;
+                        UnityEngine.Vector2 normalized = RWCustom.Custom.DegToVec(RWCustom.Custom.AimFromOneVectorToAnother(wingPos, wingRoot) + RWCustom.Custom.VecToDeg(rotation));
                         // A glint factor from the wing's angle to a 45° direction. Only alignment
                         // above 0.85 counts.
-                        float num3 = UnityEngine.Mathf.InverseLerp(0.85f, 1f, UnityEngine.Vector2.Dot(normalized, RWCustom.Custom.DegToVec(45f))) * UnityEngine.Mathf.Abs(UnityEngine.Vector2.Dot(RWCustom.Custom.DegToVec(45f + RWCustom.Custom.VecToDeg(vector3)), vector));
-                        UnityEngine.Vector2 normalized2 = RWCustom.Custom.DegToVec(RWCustom.Custom.AimFromOneVectorToAnother(vector5, vector4) + RWCustom.Custom.VecToDeg(vector3));
-                        float num4 = UnityEngine.Mathf.InverseLerp(0.85f, 1f, UnityEngine.Vector2.Dot(normalized2, RWCustom.Custom.DegToVec(45f))) * UnityEngine.Mathf.Abs(UnityEngine.Vector2.Dot(RWCustom.Custom.DegToVec(45f + RWCustom.Custom.VecToDeg(vector3)), -vector));
-                        num3 = UnityEngine.Mathf.Pow(UnityEngine.Mathf.Max(num3, num4), 0.5f);
-                        float num5 = 2f;
+                        float glint = UnityEngine.Mathf.InverseLerp(0.85f, 1f, UnityEngine.Vector2.Dot(normalized, RWCustom.Custom.DegToVec(45f))) * UnityEngine.Mathf.Abs(UnityEngine.Vector2.Dot(RWCustom.Custom.DegToVec(45f + RWCustom.Custom.VecToDeg(rotation)), direction));
+                        UnityEngine.Vector2 normalized2 = RWCustom.Custom.DegToVec(RWCustom.Custom.AimFromOneVectorToAnother(wingRoot, wingPos) + RWCustom.Custom.VecToDeg(rotation));
+                        float glintB = UnityEngine.Mathf.InverseLerp(0.85f, 1f, UnityEngine.Vector2.Dot(normalized2, RWCustom.Custom.DegToVec(45f))) * UnityEngine.Mathf.Abs(UnityEngine.Vector2.Dot(RWCustom.Custom.DegToVec(45f + RWCustom.Custom.VecToDeg(rotation)), -direction));
+                        glint = UnityEngine.Mathf.Pow(UnityEngine.Mathf.Max(glint, glintB), 0.5f);
+                        float wingWidth = 2f;
                         if (self.centipede.AquaCenti)
                         {
                             // Aqua centipedes have wider wings, with a half width of 5 instead of
                             // 2.
-                            num5 = 5f;
+                            wingWidth = 5f;
                         }
-                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).MoveVertice(1, vector4 + vector * num5 - camPos);
-                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).MoveVertice(0, vector4 - vector * num5 - camPos);
-                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).MoveVertice(2, vector5 + vector * num5 - camPos);
-                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).MoveVertice(3, vector5 - vector * num5 - camPos);
-                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).verticeColors[0] = RWCustom.Custom.HSL2RGB(num2 - 0.4f * UnityEngine.Mathf.Pow(num3, 2f), 1f, 0.5f + 0.5f * num3, 0.5f + 0.5f * num3);
-                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).verticeColors[1] = RWCustom.Custom.HSL2RGB(num2 - 0.4f * UnityEngine.Mathf.Pow(num3, 2f), 1f, 0.5f + 0.5f * num3, 0.5f + 0.5f * num3);
-                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).verticeColors[2] = UnityEngine.Color.Lerp(new UnityEngine.Color(self.blackColor.r, self.blackColor.g, self.blackColor.b), new UnityEngine.Color(1f, 1f, 1f), 0.5f * num3);
-                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).verticeColors[3] = UnityEngine.Color.Lerp(new UnityEngine.Color(self.blackColor.r, self.blackColor.g, self.blackColor.b), new UnityEngine.Color(1f, 1f, 1f), 0.5f * num3);
+                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).MoveVertice(1, wingPos + direction * wingWidth - camPos);
+                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).MoveVertice(0, wingPos - direction * wingWidth - camPos);
+                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).MoveVertice(2, wingRoot + direction * wingWidth - camPos);
+                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).MoveVertice(3, wingRoot - direction * wingWidth - camPos);
+                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).verticeColors[0] = RWCustom.Custom.HSL2RGB(wingHue - 0.4f * UnityEngine.Mathf.Pow(glint, 2f), 1f, 0.5f + 0.5f * glint, 0.5f + 0.5f * glint);
+                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).verticeColors[1] = RWCustom.Custom.HSL2RGB(wingHue - 0.4f * UnityEngine.Mathf.Pow(glint, 2f), 1f, 0.5f + 0.5f * glint, 0.5f + 0.5f * glint);
+                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).verticeColors[2] = UnityEngine.Color.Lerp(new UnityEngine.Color(self.blackColor.r, self.blackColor.g, self.blackColor.b), UnityEngine.Color.white, 0.5f * glint);
+                        (sLeaser.sprites[self.WingSprite(j, k)] as CustomFSprite).verticeColors[3] = UnityEngine.Color.Lerp(new UnityEngine.Color(self.blackColor.r, self.blackColor.g, self.blackColor.b), UnityEngine.Color.white, 0.5f * glint);
                     }
                 }
             }
@@ -2275,9 +2271,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.centipede.abstractCreature.ID.RandomSeed;
+            int seed = self.centipede.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -2320,8 +2316,6 @@ namespace SelraTor
                 }
                 for (int i = 0; i < self.totalSecondarySegments; i++)
                 {
-                    // A sine from 0 to π over the segments; the result is not used below.
-                    float num3 = UnityEngine.Mathf.Sin((float)i / (float)(self.totalSecondarySegments - 1) * 3.1415927f);
                     // Voided centipedes keep gold secondary segments; the others take the hue colour.
                     if (self.centipede.abstractCreature.IsVoided())
                     {
@@ -2355,40 +2349,40 @@ namespace SelraTor
             }
             else
             {
-                int num = self.bug.abstractCreature.ID.RandomSeed;
+                int seed = self.bug.abstractCreature.ID.RandomSeed;
                 UnityEngine.Random.State state = UnityEngine.Random.state;
-                UnityEngine.Random.InitState(num);
+                UnityEngine.Random.InitState(seed);
 
                 float colorRoll = UnityEngine.Random.value;
                 float abberationRoll = UnityEngine.Random.value;
 
                 if (colorRoll < ColorfulChance || colorRoll < VeryColorfulChance || abberationRoll < AlbinoChance)
                 {
-                    UnityEngine.Color color = palette.blackColor;
+                    UnityEngine.Color bodyColor = palette.blackColor;
                     // Default shine colour using the current hue, mixed toward fog as darkness
                     // rises above 0.5.
-                    UnityEngine.Color color2 = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(self.hue, 0.55f, 0.65f), palette.fogColor, 0.25f + 0.75f * UnityEngine.Mathf.InverseLerp(0.5f, 1f, self.darkness));
+                    UnityEngine.Color shineColor = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(self.hue, 0.55f, 0.65f), palette.fogColor, 0.25f + 0.75f * UnityEngine.Mathf.InverseLerp(0.5f, 1f, self.darkness));
                     if (abberationRoll < AlbinoChance)
                     {
                         // The albino hue centres on 0.74 and varies by up to about ±0.12.
                         self.hue = 0.74f + (1f - RWCustom.Custom.ClampedRandomVariation(0.5f, 0.5f, 0.3f) * 2f) * 0.2f;
-                        color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
+                        bodyColor = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
                     }
                     if (colorRoll < VeryColorfulChance)
                     {
                         self.hue = UnityEngine.Random.value;
-                        color2 = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(self.hue, UnityEngine.Mathf.Lerp(0.35f, 0.75f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.4f, 0.9f, UnityEngine.Random.value)), palette.fogColor, 0.25f + 0.75f * UnityEngine.Mathf.InverseLerp(0.5f, 1f, self.darkness));
+                        shineColor = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(self.hue, UnityEngine.Mathf.Lerp(0.35f, 0.75f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.4f, 0.9f, UnityEngine.Random.value)), palette.fogColor, 0.25f + 0.75f * UnityEngine.Mathf.InverseLerp(0.5f, 1f, self.darkness));
                         // Very colourful dropwigs tint their body colour 10% toward the shine
                         // colour.
-                        color = UnityEngine.Color.Lerp(color, color2, 0.1f);
+                        bodyColor = UnityEngine.Color.Lerp(bodyColor, shineColor, 0.1f);
                     }
                     else if (colorRoll < ColorfulChance)
                     {
                         self.hue = UnityEngine.Random.value;
-                        color2 = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(self.hue, UnityEngine.Mathf.Lerp(0.45f, 0.65f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.55f, 0.75f, UnityEngine.Random.value)), palette.fogColor, 0.25f + 0.75f * UnityEngine.Mathf.InverseLerp(0.5f, 1f, self.darkness));
+                        shineColor = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(self.hue, UnityEngine.Mathf.Lerp(0.45f, 0.65f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.55f, 0.75f, UnityEngine.Random.value)), palette.fogColor, 0.25f + 0.75f * UnityEngine.Mathf.InverseLerp(0.5f, 1f, self.darkness));
                     }
-                    self.blackColor = color;
-                    self.shineColor = color2;
+                    self.blackColor = bodyColor;
+                    self.shineColor = shineColor;
                     // The camouflage colour comes from a fixed palette texture pixel, like the
                     // game does.
                     self.camoColor = UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.Lerp(palette.texture.GetPixel(4, 3), palette.fogColor, palette.fogAmount * 0.13333334f), 0.5f);
@@ -2415,9 +2409,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.bug.abstractCreature.ID.RandomSeed;
+            int seed = self.bug.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -2427,25 +2421,25 @@ namespace SelraTor
                 // About one in three shiny spiders get glowing legs. This is rolled before any
                 // colour so it stays fixed.
                 bool showGlow = UnityEngine.Random.value < 0.33f; 
-                UnityEngine.Color color = palette.blackColor;
-                UnityEngine.Color color2 = self.bug.yellowCol;
+                UnityEngine.Color bodyColor = palette.blackColor;
+                UnityEngine.Color accentColor = self.bug.yellowCol;
 
                 if (abberationRoll < AlbinoChance)
                 {
-                    color = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
+                    bodyColor = UnityEngine.Color.Lerp(UnityEngine.Color.Lerp(palette.blackColor, UnityEngine.Color.white, 0.86f - palette.darkness / 1.8f), palette.skyColor, 0.21f);
                     if (self.Spitter)
                     {
                         // Albino spiders keep a hint of their normal accent colour, blended up to
                         // 20% toward a random one.
-                        color2 = UnityEngine.Color.Lerp(new UnityEngine.Color(1f, 0f, 0.32f), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
+                        accentColor = UnityEngine.Color.Lerp(new UnityEngine.Color(1f, 0f, 0.32f), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
                     }
                     else if (self.Mother)
                     {
-                        color2 = UnityEngine.Color.Lerp(new UnityEngine.Color(0.38f, 1f, 0f), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
+                        accentColor = UnityEngine.Color.Lerp(new UnityEngine.Color(0.38f, 1f, 0f), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
                     }
                     else
                     {
-                        color2 = UnityEngine.Color.Lerp(new UnityEngine.Color(1f, 0.7f, 0.3f), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
+                        accentColor = UnityEngine.Color.Lerp(new UnityEngine.Color(1f, 0.7f, 0.3f), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
                     }
                 }
 
@@ -2453,41 +2447,41 @@ namespace SelraTor
                 {
                     // Very colourful spiders get a fully random accent colour, replacing any
                     // albino accent.
-                    color2 = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(UnityEngine.Mathf.Lerp(0f, 1f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0f, 1f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.2f, 0.8f, UnityEngine.Random.value)), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
+                    accentColor = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(UnityEngine.Mathf.Lerp(0f, 1f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0f, 1f, UnityEngine.Random.value), UnityEngine.Mathf.Lerp(0.2f, 0.8f, UnityEngine.Random.value)), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
                 }
                 else if (colorRoll < ColorfulChance)
                 {
                     if (self.Spitter)
                     {
-                        color2 = UnityEngine.Color.Lerp(abberationRoll < AlbinoChance ? RWCustom.Custom.HSL2RGB(WrappedLerp(0.79f, 1.09f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.55f, 0.75f, UnityEngine.Random.value)) : RWCustom.Custom.HSL2RGB(WrappedLerp(0.85f, 1.15f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.4f, 0.6f, UnityEngine.Random.value)), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
+                        accentColor = UnityEngine.Color.Lerp(abberationRoll < AlbinoChance ? RWCustom.Custom.HSL2RGB(WrappedLerp(0.79f, 1.09f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.55f, 0.75f, UnityEngine.Random.value)) : RWCustom.Custom.HSL2RGB(WrappedLerp(0.85f, 1.15f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.4f, 0.6f, UnityEngine.Random.value)), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
                     }
                     else if (self.Mother)
                     {
-                        color2 = UnityEngine.Color.Lerp(abberationRoll < AlbinoChance ? RWCustom.Custom.HSL2RGB(UnityEngine.Mathf.Lerp(0.12f, 0.42f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.55f, 0.75f, UnityEngine.Random.value)) : RWCustom.Custom.HSL2RGB(UnityEngine.Mathf.Lerp(0.18f, 0.48f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.4f, 0.6f, UnityEngine.Random.value)), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
+                        accentColor = UnityEngine.Color.Lerp(abberationRoll < AlbinoChance ? RWCustom.Custom.HSL2RGB(UnityEngine.Mathf.Lerp(0.12f, 0.42f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.55f, 0.75f, UnityEngine.Random.value)) : RWCustom.Custom.HSL2RGB(UnityEngine.Mathf.Lerp(0.18f, 0.48f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.4f, 0.6f, UnityEngine.Random.value)), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
                     }
                     else
                     {
-                        color2 = UnityEngine.Color.Lerp(abberationRoll < AlbinoChance ? RWCustom.Custom.HSL2RGB(WrappedLerp(0.91f, 1.21f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.6f, 0.8f, UnityEngine.Random.value)) : RWCustom.Custom.HSL2RGB(WrappedLerp(0.97f, 1.27f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.55f, 0.75f, UnityEngine.Random.value)), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
+                        accentColor = UnityEngine.Color.Lerp(abberationRoll < AlbinoChance ? RWCustom.Custom.HSL2RGB(WrappedLerp(0.91f, 1.21f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.6f, 0.8f, UnityEngine.Random.value)) : RWCustom.Custom.HSL2RGB(WrappedLerp(0.97f, 1.27f, UnityEngine.Random.value), 1f, UnityEngine.Mathf.Lerp(0.55f, 0.75f, UnityEngine.Random.value)), RWCustom.Custom.HSL2RGB(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), UnityEngine.Random.value * 0.2f);
                     }
                 }
-                float num2;
+                float scaleStrength;
                 // Winter spiders blend their body toward a palette pixel and show their scales at
                 // full strength.
                 if (ModManager.MSC && (self.owner as Creature).abstractCreature.Winterized)
                 {
-                    self.blackColor = UnityEngine.Color.Lerp(palette.texture.GetPixel(16, 2), color, UnityEngine.Mathf.Min(0.4f, palette.darkness));
-                    self.yellowCol = color2;
-                    num2 = 1f;
+                    self.blackColor = UnityEngine.Color.Lerp(palette.texture.GetPixel(16, 2), bodyColor, UnityEngine.Mathf.Min(0.4f, palette.darkness));
+                    self.yellowCol = accentColor;
+                    scaleStrength = 1f;
                 }
                 else
                 {
-                    self.blackColor = color;
-                    self.yellowCol = UnityEngine.Color.Lerp(color2, palette.fogColor, 0.2f);
-                    num2 = 1f - self.darkness;
+                    self.blackColor = bodyColor;
+                    self.yellowCol = UnityEngine.Color.Lerp(accentColor, palette.fogColor, 0.2f);
+                    scaleStrength = 1f - self.darkness;
                 }
                 // The creature's own yellowCol gets the accent colour too, so other code that
                 // reads it matches.
-                self.bug.yellowCol = color2;
+                self.bug.yellowCol = accentColor;
                 for (int i = 0; i < sLeaser.sprites.Length; i++)
                 {
                     sLeaser.sprites[i].color = self.blackColor;
@@ -2505,8 +2499,8 @@ namespace SelraTor
                             // Each leg draws its own glow amount from the seeded sequence, up to
                             // 0.3, with the first segment at half of it.
                             float range = UnityEngine.Mathf.Lerp(0f, 0.3f, UnityEngine.Random.value);
-                            sLeaser.sprites[self.LegSprite(i, k, 1)].color = UnityEngine.Color.Lerp(color, color2, range / 2f);
-                            sLeaser.sprites[self.LegSprite(i, k, 2)].color = UnityEngine.Color.Lerp(color, color2, range);
+                            sLeaser.sprites[self.LegSprite(i, k, 1)].color = UnityEngine.Color.Lerp(bodyColor, accentColor, range / 2f);
+                            sLeaser.sprites[self.LegSprite(i, k, 2)].color = UnityEngine.Color.Lerp(bodyColor, accentColor, range);
                         }
                     }
                 }
@@ -2516,8 +2510,8 @@ namespace SelraTor
                     {
                         // The scale gradient averages the position along the row with how near the
                         // scale is to the first five.
-                        float num3 = (UnityEngine.Mathf.InverseLerp(0f, (float)(self.scales[i].GetLength(0) - 1), (float)j) + UnityEngine.Mathf.InverseLerp(0f, 5f, (float)j)) / 2f;
-                        sLeaser.sprites[self.FirstScaleSprite + (int)self.scales[i][j, 3].x].color = UnityEngine.Color.Lerp(self.blackColor, self.yellowCol, num3 * UnityEngine.Mathf.Lerp(0.3f, 0.9f, self.scaleSpecs[i, 0].x) * num2);
+                        float scaleGradient = (UnityEngine.Mathf.InverseLerp(0f, self.scales[i].GetLength(0) - 1, j) + UnityEngine.Mathf.InverseLerp(0f, 5f, j)) / 2f;
+                        sLeaser.sprites[self.FirstScaleSprite + (int)self.scales[i][j, 3].x].color = UnityEngine.Color.Lerp(self.blackColor, self.yellowCol, scaleGradient * UnityEngine.Mathf.Lerp(0.3f, 0.9f, self.scaleSpecs[i, 0].x) * scaleStrength);
                     }
                 }
             }
@@ -2535,9 +2529,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.bird.abstractCreature.ID.RandomSeed;
+            int seed = self.bird.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -2546,7 +2540,7 @@ namespace SelraTor
             {
                 if (abberationRoll < AlbinoChance)
                 {
-                    self.eyeCol = UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f);
+                    self.eyeCol = UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f);
                     for (int i = 0; i < sLeaser.sprites.Length; i++)
                     {
                         if (i == self.EyeTrailSprite)
@@ -2581,21 +2575,21 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.vulture.abstractCreature.ID.RandomSeed;
+            int seed = self.vulture.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
             // Read here to keep the roll order the same as in the draw hook and the mask hook.
-            float kingChance = UnityEngine.Random.value;
+            float legendaryRoll = UnityEngine.Random.value;
 
             if (abberationRoll < AlbinoChance)
             {
                 self.albino = true;
                 if (self.IsMiros)
                 {
-                    self.eyeCol = UnityEngine.Color.Lerp(UnityEngine.Color.red, new UnityEngine.Color(0f, 0f, 0f), 0.3f);
+                    self.eyeCol = UnityEngine.Color.Lerp(UnityEngine.Color.red, UnityEngine.Color.black, 0.3f);
                 }
             }
 
@@ -2639,15 +2633,15 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.vulture.abstractCreature.ID.RandomSeed;
+            int seed = self.vulture.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
-            float kingChance = UnityEngine.Random.value;
+            float legendaryRoll = UnityEngine.Random.value;
 
-            if (kingChance < LegendaryChance)
+            if (legendaryRoll < LegendaryChance)
             {
                 if (self.vulture.IsKing) //from vulture code, pretty polluted but does the job
                 {
@@ -2662,8 +2656,8 @@ namespace SelraTor
                 // Albino miros eyes stay red; only non-albino ones cycle.
                 if (self.vulture.IsMiros && abberationRoll >= AlbinoChance)
                 {
-                    UnityEngine.Vector3 vector = RWCustom.Custom.RGB2HSL(self.eyeCol);
-                    HSLColor hslColor = new HSLColor(vector.x, vector.y, vector.z);
+                    UnityEngine.Vector3 hsl = RWCustom.Custom.RGB2HSL(self.eyeCol);
+                    HSLColor hslColor = new HSLColor(hsl.x, hsl.y, hsl.z);
                     hslColor.hue = WrappedIncrement(hslColor.hue, 0.001f);
                     self.eyeCol = hslColor.rgb;
                 }
@@ -2682,9 +2676,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = player.abstractCreature.ID.RandomSeed;
+            int seed = player.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float colorFixRoll = UnityEngine.Random.value;
@@ -2721,9 +2715,9 @@ namespace SelraTor
                 return;
             }
 
-            int num = self.player.abstractCreature.ID.RandomSeed;
+            int seed = self.player.abstractCreature.ID.RandomSeed;
             UnityEngine.Random.State state = UnityEngine.Random.state;
-            UnityEngine.Random.InitState(num);
+            UnityEngine.Random.InitState(seed);
 
             float colorRoll = UnityEngine.Random.value;
             float abberationRoll = UnityEngine.Random.value;
@@ -2746,8 +2740,8 @@ namespace SelraTor
                     // when the bandana roll hits.
                     if (i != 9)
                     {
-                        UnityEngine.Vector3 vector = RWCustom.Custom.RGB2HSL(sLeaser.sprites[i].color);
-                        HSLColor hslColor = new HSLColor(vector.x, vector.y, vector.z);
+                        UnityEngine.Vector3 hsl = RWCustom.Custom.RGB2HSL(sLeaser.sprites[i].color);
+                        HSLColor hslColor = new HSLColor(hsl.x, hsl.y, hsl.z);
                         // The step is 0.001 plus up to 0.009 for energy, so a full cycle takes
                         // between 100 and 1000 frames.
                         hslColor.hue = WrappedIncrement(hslColor.hue, 0.001f + 0.009f * self.player.abstractCreature.personality.energy);
@@ -2757,8 +2751,8 @@ namespace SelraTor
                     {
                         // The bandana is based on sprite 8, which has already been cycled this
                         // frame because the loop runs in order.
-                        UnityEngine.Vector3 vector = RWCustom.Custom.RGB2HSL(sLeaser.sprites[i - 1].color); //neckband
-                        HSLColor hslColor = new HSLColor(vector.x, vector.y, vector.z);
+                        UnityEngine.Vector3 hsl = RWCustom.Custom.RGB2HSL(sLeaser.sprites[i - 1].color); //neckband
+                        HSLColor hslColor = new HSLColor(hsl.x, hsl.y, hsl.z);
                         // Shifted to about the opposite hue (0.4 to 0.6 away). The Random.value
                         // calls here come from the seeded sequence, so a given NPC always gets the
                         // same shift.
