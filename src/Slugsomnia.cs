@@ -132,18 +132,18 @@ public class Slugsomnia
 
         // World type 2 blocks rain, snow and heat; world type 3 also blocks hail. The same values
         // are used as exclusions in the room hooks.
-        int i = ZenveMex.SlugcatWorldType(self.world.game.GetStorySession?.saveStateNumber);
+        int worldType = ZenveMex.SlugcatWorldType(self.world.game.GetStorySession?.saveStateNumber);
 
         if (roll2 < WeatherChance) {
             // A preferred weather that the world type does not allow falls through to 0, meaning a
             // clear cycle. Unlike the random path, it is never replaced with something else.
             if (PrefWeather != "random" && PrefWeather != "distortion") {
-                if (PrefWeather == "rain" && i != 2 && i != 3) weatherType = 1;
-                else if (PrefWeather == "snow" && i != 2 && i != 3) weatherType = 2;
-                else if (PrefWeather == "heat" && i != 2 && i != 3) weatherType = 3;
+                if (PrefWeather == "rain" && worldType != 2 && worldType != 3) weatherType = 1;
+                else if (PrefWeather == "snow" && worldType != 2 && worldType != 3) weatherType = 2;
+                else if (PrefWeather == "heat" && worldType != 2 && worldType != 3) weatherType = 3;
                 else if (PrefWeather == "thunder") weatherType = 4;
                 else if (PrefWeather == "foggy") weatherType = 5;
-                else if (PrefWeather == "hail" && i != 3) weatherType = 6;
+                else if (PrefWeather == "hail" && worldType != 3) weatherType = 6;
                 else weatherType = 0;
             } else {
             // 1 = Rain
@@ -157,20 +157,20 @@ public class Slugsomnia
                 // Rain (1) is never in this list. It only comes from the fallbacks below, which
                 // give snow in world type 3 and elsewhere rain, or no weather with rain off.
                 List<int> possibleTypes = new List<int>();
-                if (SnowEnabled && i != 2 && i != 3) 
+                if (SnowEnabled && worldType != 2 && worldType != 3) 
                     possibleTypes.Add(2);
-                if (HeatEnabled && i != 2 && i != 3)
+                if (HeatEnabled && worldType != 2 && worldType != 3)
                     possibleTypes.Add(3);
                 if (StormEnabled)
                     possibleTypes.Add(4);
                 if (FogEnabled)
                     possibleTypes.Add(5);
-		        if (HailEnabled && i != 3)
+		        if (HailEnabled && worldType != 3)
                     possibleTypes.Add(6);
 
                 if (possibleTypes.Count == 0)
                 {
-                    if (i == 3)
+                    if (worldType == 3)
                         weatherType = 2;
                     else
                         weatherType = RainEnabled ? 1 : 0;
@@ -180,7 +180,7 @@ public class Slugsomnia
             }
             else
             {
-			    if (i == 3)
+			    if (worldType == 3)
                     weatherType = 2;
                 else
                     weatherType = RainEnabled ? 1 : 0;
@@ -224,13 +224,13 @@ public class Slugsomnia
             return;
         }
 
-        int i = ZenveMex.SlugcatWorldType(self.game.GetStorySession?.saveStateNumber);
+        int worldType = ZenveMex.SlugcatWorldType(self.game.GetStorySession?.saveStateNumber);
 
         RoomRain.DangerType worldDangerType = GetDangerTypeFromFile(self);
         
         // Snow turns the room's rain into a blizzard and weakens heavy flooding rain
         if (weatherType == 2 && worldDangerType != RoomRain.DangerType.None && self.roomSettings.RainIntensity != 0f &&
-            !self.abstractRoom.shelter && i != 3)
+            !self.abstractRoom.shelter && worldType != 3)
         {
             // Strong flood rooms keep half their intensity; for example, 0.8 becomes 0.4. Strong
             // flood-and-rain rooms keep 90%.
@@ -320,29 +320,29 @@ public class Slugsomnia
         float drips = self.roomSettings.CeilingDrips;
         float grime = self.roomSettings.Grime;
         bool wetTerrain = self.roomSettings.wetTerrain;
-        int i = ZenveMex.SlugcatWorldType(self.game.GetStorySession?.saveStateNumber);
+        int worldType = ZenveMex.SlugcatWorldType(self.game.GetStorySession?.saveStateNumber);
         RoomRain.DangerType worldDangerType = GetDangerTypeFromFile(self);
         // World types -1, 2, 3 and 5 keep their palettes under weather. Weather effects are still
         // added.
-        bool noWeatherPalette = i == -1 || i == 2 || i == 3 || i == 5;
+        bool noWeatherPalette = worldType == -1 || worldType == 2 || worldType == 3 || worldType == 5;
         // True when the room has no rain, when it has lightning, or when weather is disabled for
         // its region. When true, the weather branches below do not raise the cloud cover.
-        bool effVal = !(self.roomSettings.RainIntensity > 0f &&
+        bool keepClouds = !(self.roomSettings.RainIntensity > 0f &&
                         !(self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.Lightning) > 0f)) ||
                       !IsRoomAllowed(self, 3);
 
         // KILL THE BLINDS
         if (overslept && (!ModManager.Expedition || !self.game.world.game.rainWorld.ExpeditionMode || !Expedition.ExpeditionGame.activeUnlocks.Contains("bur-blinded")) &&
-            IsRoomAllowed(self, 0) && i != 5)
+            IsRoomAllowed(self, 0) && worldType != 5)
         {
             // Get region palette settings and apply fading adjustments
             GetRegionSettings(self, ref palette, ref duskPalette, ref darkPalette);
 
             // Add night lighting, or update it if the room already has it
-            bool effVal2 = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.DayNight) > 0f;
+            bool hasDayNight = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.DayNight) > 0f;
             // A DayNight effect and its settings object are added together. Only one without the
             // other would give night lighting with no palettes, or palettes that never apply.
-            if (!effVal2)
+            if (!hasDayNight)
             {
                 var roomEffect = new RoomSettings.RoomEffect(RoomSettings.RoomEffect.Type.DayNight, 0.96f);
                 var placedObject = new PlacedObject(PlacedObject.Type.DayNightSettings,
@@ -356,10 +356,10 @@ public class Slugsomnia
 
                 // Rooms newly given night lighting get at least 0.875 cloud and 0.1 grime. Rooms
                 // that already had it keep their own values.
-                clouds = clouds < 0.875f && !effVal ? 0.875f : clouds;
+                clouds = clouds < 0.875f && !keepClouds ? 0.875f : clouds;
                 grime = grime < 0.1f ? 0.1f : grime;
             }
-            else if (effVal2)
+            else if (hasDayNight)
             {
                 self.roomSettings.GetEffect(RoomSettings.RoomEffect.Type.DayNight).amount = 0.96f;
                 for (int k = 0; k < self.roomSettings.placedObjects.Count; k++)
@@ -539,7 +539,7 @@ public class Slugsomnia
         // Add rain/weather to room
         if (weatherType == 1) // Rain Weather
         {
-            bool effVal2 = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain) > 0f;
+            bool hasLightRain = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain) > 0f;
             // Existing weather effects are only ever raised, never lowered. Each Check/Amount pair
             // keeps the larger of the room's value and the rolled one.
             float rainVal = Mathf.Lerp(0.3f, 0.7f, Random.value);
@@ -547,10 +547,10 @@ public class Slugsomnia
 
             if (worldDangerType == RoomRain.DangerType.FloodAndRain) rainVal *= 0.8f;
 
-            if (!effVal2 && worldDangerType != RoomRain.DangerType.None && worldDangerType != RoomRain.DangerType.Flood && !self.abstractRoom.shelter && !self.abstractRoom.gate && IsRoomAllowed(self, 1))
+            if (!hasLightRain && worldDangerType != RoomRain.DangerType.None && worldDangerType != RoomRain.DangerType.Flood && !self.abstractRoom.shelter && !self.abstractRoom.gate && IsRoomAllowed(self, 1))
                 self.roomSettings.effects.Add(new RoomSettings.RoomEffect(RoomSettings.RoomEffect.Type.LightRain,
                     rainVal));
-            else if (effVal2)
+            else if (hasLightRain)
             {
                 float rainCheck = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain);
                 self.roomSettings.GetEffect(RoomSettings.RoomEffect.Type.LightRain).amount =
@@ -610,7 +610,7 @@ public class Slugsomnia
                 }
             }
 
-            clouds = !effVal ? 1f : clouds;
+            clouds = !keepClouds ? 1f : clouds;
             // Drips move toward 1 by a tenth of the rain value. For example, drips 0.2 with rain
             // 0.5 becomes 0.24. Rooms with no drips stay dry.
             drips = drips != 0 ? Mathf.Lerp(drips, 1f, (rainVal * 0.1f)) : drips;
@@ -624,7 +624,7 @@ public class Slugsomnia
         }
         else if (weatherType == 2) // Snow Weather
         {
-            bool effVal2 = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.Coldness) > 0f;
+            bool hasColdness = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.Coldness) > 0f;
             float snowVal = Mathf.Lerp(0.2f, 0.6f, Random.value);
             // Wind follows snow in bands. Snow ≥ 0.5 gives 0.65 to 1, ≥ 0.4 gives 0.45 to 0.6, ≥
             // 0.3 gives 0.15 to 0.4, and below that 0 to 0.2.
@@ -646,8 +646,8 @@ public class Slugsomnia
                 windVal *= 0.5f;
             }
 
-            if (!effVal2 && worldDangerType != RoomRain.DangerType.None && self.roomSettings.RainIntensity > 0f &&
-                !self.abstractRoom.shelter && !self.abstractRoom.gate && i != 3)
+            if (!hasColdness && worldDangerType != RoomRain.DangerType.None && self.roomSettings.RainIntensity > 0f &&
+                !self.abstractRoom.shelter && !self.abstractRoom.gate && worldType != 3)
             {
                 if (self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.AboveCloudsView) > 0f ||
                     self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.RoofTopView) > 0f)
@@ -714,7 +714,7 @@ public class Slugsomnia
                     }
                 }
             }
-            else if (effVal2)
+            else if (hasColdness)
             {
                 for (int j = 0; j < self.roomSettings.placedObjects.Count; j++)
                 {
@@ -782,11 +782,11 @@ public class Slugsomnia
                         desatCheck2 < rareVal * 0.5f ? rareVal * 0.5f : desatCheck2;
                 }
 
-                clouds = clouds < 0.875f && !effVal ? 0.875f : clouds;
+                clouds = clouds < 0.875f && !keepClouds ? 0.875f : clouds;
             }
 
             // Snow keeps at least 0.3 cloud and always dries the room.
-            clouds = clouds < 0.3f && !effVal ? 0.3f : clouds;
+            clouds = clouds < 0.3f && !keepClouds ? 0.3f : clouds;
             drips = 0f;
             wetTerrain = false;
 
@@ -798,7 +798,7 @@ public class Slugsomnia
         }
         else if (weatherType == 3) // Heat Wave
         {
-            bool effVal2 = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.HeatWave) > 0f;
+            bool hasHeatWave = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.HeatWave) > 0f;
             float heatVal = Mathf.Lerp(0.06f, 0.38f, Random.value);
 
             // Heat shimmer is weaker where rain danger is low. For example, 0.3 becomes 0.099 for
@@ -808,7 +808,7 @@ public class Slugsomnia
             else if (worldDangerType == RoomRain.DangerType.FloodAndRain)
                 heatVal *= 0.66f;
 
-            if (!effVal2 && !self.abstractRoom.shelter)
+            if (!hasHeatWave && !self.abstractRoom.shelter)
             {
                 var roomEffect = new RoomSettings.RoomEffect(RoomSettings.RoomEffect.Type.HeatWave, heatVal);
                 self.roomSettings.effects.Add(roomEffect);
@@ -818,7 +818,7 @@ public class Slugsomnia
                 self.game.cameras[0].levelGraphic.shader = self.game.rainWorld.Shaders["LevelHeat"];
                 self.game.cameras[0].levelGraphic.alpha = roomEffect.amount / 2;
             }
-            else if (effVal2)
+            else if (hasHeatWave)
             {
                 float heatCheck = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.HeatWave);
                 self.roomSettings.GetEffect(RoomSettings.RoomEffect.Type.HeatWave).amount =
@@ -838,20 +838,20 @@ public class Slugsomnia
         }
         else if (weatherType == 4) // Thunderstorm Weather
         {
-            bool effVal2 = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain) > 0f;
+            bool hasLightRain = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain) > 0f;
             float rainVal = Mathf.Lerp(0.5f, 1f, Random.value);
             float sparkVal = Mathf.Lerp(0.3f, 1f, Random.value);
 
             if (worldDangerType == RoomRain.DangerType.FloodAndRain) rainVal *= 0.9f;
 
-            if (!effVal2 && worldDangerType != RoomRain.DangerType.None &&
+            if (!hasLightRain && worldDangerType != RoomRain.DangerType.None &&
                 worldDangerType != RoomRain.DangerType.Flood &&
                 !self.abstractRoom.shelter && !self.abstractRoom.gate &&
                 IsRoomAllowed(self, 1)
-                && i != 3)
+                && worldType != 3)
                 self.roomSettings.effects.Add(new RoomSettings.RoomEffect(RoomSettings.RoomEffect.Type.LightRain,
                     rainVal));
-            else if (effVal2 && self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain) > 0f)
+            else if (hasLightRain && self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain) > 0f)
             {
                 float rainCheck = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain);
                 self.roomSettings.GetEffect(RoomSettings.RoomEffect.Type.LightRain).amount =
@@ -911,7 +911,7 @@ public class Slugsomnia
                 }
             }
 
-            clouds = !effVal ? 1f : clouds;
+            clouds = !keepClouds ? 1f : clouds;
             drips = drips != 0 ? Mathf.Lerp(drips, 1f, (rainVal * 0.15f)) : drips;
             wetTerrain = true;
 
@@ -971,7 +971,7 @@ public class Slugsomnia
                 }
             }
 
-            clouds = clouds < 0.9f && !effVal ? 0.9f : clouds;
+            clouds = clouds < 0.9f && !keepClouds ? 0.9f : clouds;
 
             if (!noWeatherPalette)
             {
@@ -981,9 +981,9 @@ public class Slugsomnia
         }
         else if (weatherType == 6) // Hail / Storm
         {
-            bool effVal2 = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain) > 0f;
-            bool effVal3 = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.Coldness) > 0f;
-            bool effVal4 = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.BulletRain) > 0f;
+            bool hasLightRain = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain) > 0f;
+            bool hasColdness = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.Coldness) > 0f;
+            bool hasBulletRain = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.BulletRain) > 0f;
             float rainVal = Mathf.Lerp(0.1f, 0.3f, Random.value);
             float snowVal = Mathf.Lerp(0.15f, 0.2f, Random.value);
             float windVal = Mathf.Lerp(0, 0.05f, Random.value);
@@ -992,12 +992,12 @@ public class Slugsomnia
 
             if (worldDangerType == RoomRain.DangerType.FloodAndRain) rainVal *= 0.8f;
 
-            if (!effVal2 && worldDangerType != RoomRain.DangerType.None &&
+            if (!hasLightRain && worldDangerType != RoomRain.DangerType.None &&
                 worldDangerType != RoomRain.DangerType.Flood && !self.abstractRoom.shelter && !self.abstractRoom.gate &&
                 IsRoomAllowed(self, 1))
                 self.roomSettings.effects.Add(new RoomSettings.RoomEffect(RoomSettings.RoomEffect.Type.LightRain,
                     rainVal));
-            else if (effVal2)
+            else if (hasLightRain)
             {
                 float rainCheck = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.LightRain);
                 self.roomSettings.GetEffect(RoomSettings.RoomEffect.Type.LightRain).amount =
@@ -1010,7 +1010,7 @@ public class Slugsomnia
                 windVal *= 0.5f;
             }
 
-            if (!effVal3 && worldDangerType != RoomRain.DangerType.None && self.roomSettings.RainIntensity > 0f &&
+            if (!hasColdness && worldDangerType != RoomRain.DangerType.None && self.roomSettings.RainIntensity > 0f &&
                 !self.abstractRoom.shelter && !self.abstractRoom.gate)
             {
                 if (self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.AboveCloudsView) > 0f ||
@@ -1063,7 +1063,7 @@ public class Slugsomnia
                     self.AddObject(new RoofTopView.DustpuffSpawner());
                 }
             }
-            else if (effVal3)
+            else if (hasColdness)
             {
                 for (int j = 0; j < self.roomSettings.placedObjects.Count; j++)
                 {
@@ -1086,19 +1086,19 @@ public class Slugsomnia
 
             if (worldDangerType == RoomRain.DangerType.FloodAndRain) debrisVal *= 0.8f;
 
-            if (!effVal4 && worldDangerType != RoomRain.DangerType.None &&
+            if (!hasBulletRain && worldDangerType != RoomRain.DangerType.None &&
                 worldDangerType != RoomRain.DangerType.Flood && !self.abstractRoom.shelter && !self.abstractRoom.gate &&
                 IsRoomAllowed(self, 1))
                 self.roomSettings.effects.Add(new RoomSettings.RoomEffect(RoomSettings.RoomEffect.Type.BulletRain,
                     debrisVal));
-            else if (effVal4)
+            else if (hasBulletRain)
             {
                 float debrisCheck = self.roomSettings.GetEffectAmount(RoomSettings.RoomEffect.Type.BulletRain);
                 self.roomSettings.GetEffect(RoomSettings.RoomEffect.Type.BulletRain).amount =
                     debrisCheck < debrisVal ? debrisVal : debrisCheck;
             }
 
-            clouds = !effVal ? 1f : clouds;
+            clouds = !keepClouds ? 1f : clouds;
             drips = drips != 0 ? Mathf.Lerp(drips, 1f, (rainVal * 0.05f)) : drips;
             wetTerrain = true;
 
@@ -1350,39 +1350,39 @@ public class Slugsomnia
     /// </summary>
     private static void GetRegionSettings(Room room, ref int mainPalette, ref int duskPalette, ref int nightPalette)
     {
-        int slugcatType = ZenveMex.SlugcatWorldType(room.game.GetStorySession?.saveStateNumber);
+        int worldType = ZenveMex.SlugcatWorldType(room.game.GetStorySession?.saveStateNumber);
         // World type 2 always counts as rain and type 3 as snow, whatever the cycle's weather.
-        bool isRain = weatherType == 1 || weatherType == 4 || slugcatType == 2;
-        bool isSnow = weatherType == 2 || weatherType == 6 || slugcatType == 3;
+        bool isRain = weatherType == 1 || weatherType == 4 || worldType == 2;
+        bool isSnow = weatherType == 2 || weatherType == 6 || worldType == 3;
         bool isHeat = weatherType == 3;
         bool isFog = weatherType == 5;
 
         // File: World/RegionName/slugsomnia.txt
-        string[] array;
+        string[] regionLines;
         // Line format is "ROOM : main, dusk, night[, flag, pastMain, pastDusk, pastNight]". A room
         // name or "MAIN" may be used as the key.
         if (File.Exists(AssetManager.ResolveFilePath("world/" + room.world.region.name + "/slugsomnia.txt")))
-            array = File.ReadAllLines(AssetManager.ResolveFilePath("world/" + room.world.region.name + "/slugsomnia.txt"));
+            regionLines = File.ReadAllLines(AssetManager.ResolveFilePath("world/" + room.world.region.name + "/slugsomnia.txt"));
         else
-            array = null;
+            regionLines = null;
 
-        if (array != null)
+        if (regionLines != null)
         {
             bool noWeatherToggle = false;
             bool pastPaletteToggle = false;
             string[] paletteArray = null;
             // The file is searched from the end, and the first match from the bottom wins. A MAIN
             // line below a room line therefore takes priority over it.
-            for (int i = array.Length - 1; i >= 0; i--)
+            for (int i = regionLines.Length - 1; i >= 0; i--)
             {
-                if (Regex.Split(array[i], " : ")[0] == room.abstractRoom.name)
+                if (Regex.Split(regionLines[i], " : ")[0] == room.abstractRoom.name)
                 {
-                    paletteArray = Regex.Split(Regex.Split(array[i], " : ")[1], ", ");
+                    paletteArray = Regex.Split(Regex.Split(regionLines[i], " : ")[1], ", ");
                     break;
                 }
-                if (Regex.Split(array[i], " : ")[0] == "MAIN")
+                if (Regex.Split(regionLines[i], " : ")[0] == "MAIN")
                 {
-                    paletteArray = Regex.Split(Regex.Split(array[i], " : ")[1], ", ");
+                    paletteArray = Regex.Split(Regex.Split(regionLines[i], " : ")[1], ", ");
                     break;
                 }
             }
@@ -1395,7 +1395,7 @@ public class Slugsomnia
                     // three entries, and only for world type 4.
                     if (paletteArray[3] == "NoWeather")
                         noWeatherToggle = true;
-                    else if (paletteArray[3] == "PastPalette" && slugcatType == 4)
+                    else if (paletteArray[3] == "PastPalette" && worldType == 4)
                         pastPaletteToggle = true;
                 }
 
@@ -1457,7 +1457,7 @@ public class Slugsomnia
                         {
                             if (paletteArray[3] == "NoWeather")
                                 noWeatherToggle = true;
-                            else if (paletteArray[3] == "PastPalette" && slugcatType == 4)
+                            else if (paletteArray[3] == "PastPalette" && worldType == 4)
                                 pastPaletteToggle = true;
                         }
                         if (noWeatherToggle)
@@ -1489,7 +1489,7 @@ public class Slugsomnia
         }
     }
     
-    private static bool IsRoomAllowed(Room? room, int checkType)
+    private static bool IsRoomAllowed(Room room, int checkType)
     {
         // Check type 0 uses the palette lists, 1 the weather lists, and 3 only the disable_weather
         // region list.
@@ -1535,23 +1535,23 @@ public class Slugsomnia
         };
 
         // File: World/RegionName/distortions.txt
-        string[] array;
+        string[] distortionLines;
         try
         {
-            array = File.ReadAllLines(AssetManager.ResolveFilePath("world/" + room.world.region.name + "/distortions.txt"));
+            distortionLines = File.ReadAllLines(AssetManager.ResolveFilePath("world/" + room.world.region.name + "/distortions.txt"));
         }
-        catch (Exception e) when (e is FileNotFoundException || e is DirectoryNotFoundException) { array = null; }
+        catch (Exception e) when (e is FileNotFoundException || e is DirectoryNotFoundException) { distortionLines = null; }
 
-        if (array != null)
+        if (distortionLines != null)
         {
             // Change default settings based on room file
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < distortionLines.Length; i++)
             {
                 // Each line turns on only its first match, in this order. Later lines for the same
                 // room replace earlier ones of the same kind.
-                if (Regex.Split(array[i], " : ")[0] == room.abstractRoom.name)
+                if (Regex.Split(distortionLines[i], " : ")[0] == room.abstractRoom.name)
                 {
-                    string line = Regex.Split(array[i], " : ")[1];
+                    string line = Regex.Split(distortionLines[i], " : ")[1];
                     if (line.Contains("ScreenWrap"))
                     {
                         distortions["ScreenWrap"] = new ScreenWrapDistortion(true);
