@@ -352,13 +352,13 @@ namespace SelraTor
                 );
 
             // Modify flag to false if Monk.
-            c.EmitDelegate<Func<bool, bool>>(flag =>
+            c.EmitDelegate<Func<bool, bool>>(scared =>
             {
                 if (Main.MonkRep)
                 {
                     return false;
                 }
-                return flag;
+                return scared;
                 });
         }
         public static void ScavengerRelationshipILHook(ILContext context)
@@ -377,13 +377,13 @@ namespace SelraTor
             c.Index += 4;
 
             // Modify flag to false if Monk.
-            c.EmitDelegate<Func<bool, bool>>(flag =>
+            c.EmitDelegate<Func<bool, bool>>(armed =>
             {
                 if (Main.MonkRep)
                 {
                     return false;
                 }
-                return flag;
+                return armed;
             });
         }
 

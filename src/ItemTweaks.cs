@@ -23,7 +23,7 @@ namespace SelraTor { public class ItemTweaks {
         orig(self, eu);
         if (!Main.InfinitePoison) { return; }
         else if (self.mode == Weapon.Mode.StuckInCreature) {
-            if (self.abstractSpear.poison > 0f && self.stuckInChunk.owner as Creature != null) {
+            if (self.abstractSpear.poison > 0f && self.stuckInChunk.owner is Creature) {
                 // Adds 1/280 (about 0.0036) per update, capped at 1; the poison > 0 check means a
                 // fully spent spear is never refilled.
                 self.abstractSpear.poison = Mathf.Min(self.abstractSpear.poison + 1f/28f/10f, 1f);

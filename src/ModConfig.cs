@@ -601,11 +601,11 @@ public class ModConfig : OptionInterface
         tab.AddItems(label);
 
         // Draw the key binder below
-        Menu.Remix.MixedUI.OpKeyBinder textbox = new(configID, new Vector2(posX, pos.y - size.y - 10f), size, false, controllerNumber)
+        Menu.Remix.MixedUI.OpKeyBinder keyBinder = new(configID, new Vector2(posX, pos.y - size.y - 10f), size, false, controllerNumber)
         {
             description = configID.info?.description ?? ""
         };
-        tab.AddItems(textbox);
+        tab.AddItems(keyBinder);
     }
     /// <summary>
     /// The label's height is 10 and only size.x is passed on to the textbox, so size.y only matters

@@ -17,7 +17,7 @@ namespace SelraTor
 		/// One counter shared by every player, not one per player. The timers below are shared in
 		/// the same way.
 		/// </summary>
-		private static int acidBounces = (int)SelraTor.Main.MaxAcidBounces;
+		private static int acidBounces = (int)Main.MaxAcidBounces;
 		private static int acidResetCounter = 0;
 		private static int bounceCooldown = 0;
 		public static bool[] jumpInitialized = new bool[16];
@@ -158,18 +158,18 @@ namespace SelraTor
             else if (self.grasps[grasp].grabbed is Weapon || (Main.FireEggThrow && self.grasps[grasp].grabbed is FireEgg))
 			{
 				IntVector2 throwDir = new IntVector2(self.ThrowDirection, 0);
-				bool input = self.input[0].y < 0;
-				if (ModManager.MMF && MMF.cfgUpwardsSpearThrow.Value) input = self.input[0].y != 0;
-				if (self.animation == Player.AnimationIndex.Flip && input && self.input[0].x == 0)
+				bool verticalThrow = self.input[0].y < 0;
+				if (ModManager.MMF && MMF.cfgUpwardsSpearThrow.Value) verticalThrow = self.input[0].y != 0;
+				if (self.animation == Player.AnimationIndex.Flip && verticalThrow && self.input[0].x == 0)
 				{
 					throwDir = new IntVector2(0, ((ModManager.MMF) && MoreSlugcats.MMF.cfgUpwardsSpearThrow.Value) ? self.input[0].y : -1);
 				}
 				if (ModManager.MMF && self.bodyMode == Player.BodyModeIndex.ZeroG && MMF.cfgUpwardsSpearThrow.Value)
 				{
-					int i = self.input[0].y;
-					if (i != 0)
+					int inputY = self.input[0].y;
+					if (inputY != 0)
 					{
-						throwDir = new IntVector2(0, i);
+						throwDir = new IntVector2(0, inputY);
 					}
 					else
 					{
@@ -178,30 +178,30 @@ namespace SelraTor
 				}
 				// For throwDir (1,0) the item starts 10 units ahead of the first chunk and 4 units
 				// up.
-				Vector2 vector = self.firstChunk.pos + throwDir.ToVector2() * 10f + new Vector2(0f, 4f);
+				Vector2 throwPos = self.firstChunk.pos + throwDir.ToVector2() * 10f + new Vector2(0f, 4f);
 				// Start from the body centre rather than inside a solid tile.
-				if (self.room.GetTile(vector).Solid) vector = self.mainBodyChunk.pos;
+				if (self.room.GetTile(throwPos).Solid) throwPos = self.mainBodyChunk.pos;
 				if (ModManager.MSC && self.grasps[grasp].grabbed is Spear && (self.grasps[grasp].grabbed as Spear).bugSpear)
 				{
-					(self.grasps[grasp].grabbed as Weapon).Thrown(self, vector, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
+					(self.grasps[grasp].grabbed as Weapon).Thrown(self, throwPos, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
 				}
 				else if (ModManager.MSC && self.gourmandExhausted)
 				{
 					if (self.grasps[grasp].grabbed is FireEgg)
 					{
-						FireEggThrowOverride(self.grasps[grasp].grabbed as FireEgg, self, vector, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(.5f, .75f, self.Adrenaline), eu);
+						FireEggThrowOverride(self.grasps[grasp].grabbed as FireEgg, self, throwPos, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(.5f, .75f, self.Adrenaline), eu);
 					}
 					else {
-						(self.grasps[grasp].grabbed as Weapon).Thrown(self, vector, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(.5f, .75f, self.Adrenaline), eu);
+						(self.grasps[grasp].grabbed as Weapon).Thrown(self, throwPos, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(.5f, .75f, self.Adrenaline), eu);
 					}
 				}
 				else {
 					if (self.grasps[grasp].grabbed is FireEgg)
 					{
-						FireEggThrowOverride(self.grasps[grasp].grabbed as FireEgg, self, vector, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
+						FireEggThrowOverride(self.grasps[grasp].grabbed as FireEgg, self, throwPos, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
 					}
 					else {
-						(self.grasps[grasp].grabbed as Weapon).Thrown(self, vector, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
+						(self.grasps[grasp].grabbed as Weapon).Thrown(self, throwPos, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
                     }
 				}
 				if (ModManager.MMF && MMF.cfgUpwardsSpearThrow.Value && self.grasps[grasp].grabbed is ScavengerBomb && throwDir.y == 1 && self.bodyMode != Player.BodyModeIndex.ZeroG)
@@ -220,7 +220,7 @@ namespace SelraTor
 				{
 					if (throwDir.x == self.rollDirection && self.slugcatStats.throwingSkill > 0)
 					{
-						self.grasps[grasp].grabbed.firstChunk.vel.x += (float)throwDir.x * 15f;
+						self.grasps[grasp].grabbed.firstChunk.vel.x += throwDir.x * 15f;
 						if ((self.grasps[grasp].grabbed as Weapon).HeavyWeapon)
 						{
 							(self.grasps[grasp].grabbed as Weapon).floorBounceFrames = 30;
@@ -352,25 +352,25 @@ namespace SelraTor
 				c.Emit(OpCodes.Ldarg_2);
 				// The first match is the exhausted throw (force 0.5 to 0.75) and the second the
 				// normal one (1 to 1.5), the same order as the branches in PlayerThrowHook.
-				if (i == 0) c.EmitDelegate<Action<Player, int, Vector2, IntVector2, bool>>((self, grasp, vector, throwDir, eu) =>
+				if (i == 0) c.EmitDelegate<Action<Player, int, Vector2, IntVector2, bool>>((self, grasp, throwPos, throwDir, eu) =>
 				{
 					if (self.grasps[grasp].grabbed is FireEgg)
 					{
-						FireEggThrowOverride(self.grasps[grasp].grabbed as FireEgg, self, vector, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(.5f, .75f, self.Adrenaline), eu);
+						FireEggThrowOverride(self.grasps[grasp].grabbed as FireEgg, self, throwPos, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(.5f, .75f, self.Adrenaline), eu);
 					}
 					else {
-						(self.grasps[grasp].grabbed as Weapon).Thrown(self, vector, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(.5f, .75f, self.Adrenaline), eu);
+						(self.grasps[grasp].grabbed as Weapon).Thrown(self, throwPos, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(.5f, .75f, self.Adrenaline), eu);
 					}
 				});
-				else c.EmitDelegate<Action<Player, int, Vector2, IntVector2, bool>>((self, grasp, vector, throwDir, eu) =>
+				else c.EmitDelegate<Action<Player, int, Vector2, IntVector2, bool>>((self, grasp, throwPos, throwDir, eu) =>
 				{
 					if (self.grasps[grasp].grabbed is FireEgg)
 					{
-						FireEggThrowOverride(self.grasps[grasp].grabbed as FireEgg, self, vector, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
+						FireEggThrowOverride(self.grasps[grasp].grabbed as FireEgg, self, throwPos, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
 					}
 					else
 					{
-						(self.grasps[grasp].grabbed as Weapon).Thrown(self, vector, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
+						(self.grasps[grasp].grabbed as Weapon).Thrown(self, throwPos, self.mainBodyChunk.pos - throwDir.ToVector2() * 10f, throwDir, Mathf.Lerp(1f, 1.5f, self.Adrenaline), eu);
 					}
 				});
 			}
@@ -466,8 +466,8 @@ namespace SelraTor
 									// count 3.
 									for (int i = 0; i < 14 + (3 - self.lavaContactCount) * 5; i++)
 									{
-										Vector2 a = RWCustom.Custom.RNV();
-										self.room.AddObject(new Spark(self.firstChunk.pos + a * UnityEngine.Random.value * 40f, a * Mathf.Lerp(4f, 30f, UnityEngine.Random.value), Color.white, null, 8, 24));
+										Vector2 sparkDir = RWCustom.Custom.RNV();
+										self.room.AddObject(new Spark(self.firstChunk.pos + sparkDir * UnityEngine.Random.value * 40f, sparkDir * Mathf.Lerp(4f, 30f, UnityEngine.Random.value), Color.white, null, 8, 24));
 									}
 								}
 								self.room.PlaySound(SoundID.Firecracker_Burn, self.firstChunk.pos, 0.5f, 0.5f + UnityEngine.Random.value * 1.5f);
@@ -601,12 +601,10 @@ namespace SelraTor
 			{
 				item.firstChunk.vel.x = thrownBy.mainBodyChunk.vel.x * 0.2f;
 				item.firstChunk.vel.y = thrownBy.mainBodyChunk.vel.y * 0.5f;
-				BodyChunk firstChunk = item.firstChunk;
 				// Horizontal speed is 20% of the thrower's x speed plus 40 times frc, e.g. 60 at
 				// frc 1.5.
-				firstChunk.vel.x = firstChunk.vel.x + throwDir.x * 40f * frc;
-				BodyChunk firstChunk2 = item.firstChunk;
-				firstChunk2.vel.y = firstChunk2.vel.y + 3f;
+				item.firstChunk.vel.x += throwDir.x * 40f * frc;
+				item.firstChunk.vel.y += 3f;
 			}
 			else
 			{

@@ -171,16 +171,16 @@ namespace SelraTor
                     }
                 }
             }
-            Vector2 vector = self.owner.mainBodyChunk.pos;
-            Vector2 vector2 = self.owner.bodyChunks[1].pos;
+            Vector2 neckPos = self.owner.mainBodyChunk.pos;
+            Vector2 hipsPos = self.owner.bodyChunks[1].pos;
             if (self.owner.graphicsModule != null)
             {
                 // With graphics, the anchor is 20% of the way from the body draw position towards
                 // the head, matching the drawn sprite more closely than the raw chunks.
-                vector = Vector2.Lerp((self.owner.graphicsModule as PlayerGraphics).drawPositions[0, 0], (self.owner.graphicsModule as PlayerGraphics).head.pos, 0.2f);
-                vector2 = (self.owner.graphicsModule as PlayerGraphics).drawPositions[1, 0];
+                neckPos = Vector2.Lerp((self.owner.graphicsModule as PlayerGraphics).drawPositions[0, 0], (self.owner.graphicsModule as PlayerGraphics).head.pos, 0.2f);
+                hipsPos = (self.owner.graphicsModule as PlayerGraphics).drawPositions[1, 0];
             }
-            Vector2 vector3 = Custom.DirVec(vector2, vector);
+            Vector2 bodyDir = Custom.DirVec(hipsPos, neckPos);
             // The upright posing applies only when the player is conscious, gravity is above zero
             // and the body is not in zero-G; otherwise the flip eases back to 0.
             if (self.owner.Consious && self.owner.bodyMode != Player.BodyModeIndex.ZeroG && self.owner.EffectiveRoomGravity > 0f)
@@ -195,7 +195,7 @@ namespace SelraTor
                 }
                 else
                 {
-                    self.flip = Custom.LerpAndTick(self.flip, self.owner.flipDirection * Mathf.Abs(vector3.x), 0.15f, 0.16666667f);
+                    self.flip = Custom.LerpAndTick(self.flip, self.owner.flipDirection * Mathf.Abs(bodyDir.x), 0.15f, 0.16666667f);
                 }
                 for (int j = 0; j < spears.Length; j++)
                 {
@@ -217,13 +217,13 @@ namespace SelraTor
                                     break;
                                 }
                             }
-                            spears[j].setRotation = new Vector2?(Custom.DegToVec(Custom.AimFromOneVectorToAnother(vector2, vector) + Custom.LerpMap((float)self.counter, 12f, 20f, 0f, 360f * angleFix)));
+                            spears[j].setRotation = Custom.DegToVec(Custom.AimFromOneVectorToAnother(hipsPos, neckPos) + Custom.LerpMap(self.counter, 12f, 20f, 0f, 360f * angleFix));
                         }
                         else
                         {
-                            spears[j].setRotation = new Vector2?((vector3 - Custom.PerpendicularVector(vector3) * 0.9f * (1f - Mathf.Abs(self.flip))).normalized);
+                            spears[j].setRotation = (bodyDir - Custom.PerpendicularVector(bodyDir) * 0.9f * (1f - Mathf.Abs(self.flip))).normalized;
                         }
-                        spears[j].ChangeOverlap(vector3.y < -0.1f && self.owner.bodyMode != Player.BodyModeIndex.ClimbingOnBeam);
+                        spears[j].ChangeOverlap(bodyDir.y < -0.1f && self.owner.bodyMode != Player.BodyModeIndex.ClimbingOnBeam);
                     }
                 }
             }
@@ -234,7 +234,7 @@ namespace SelraTor
                 {
                     if (spears[k] != null)
                     {
-                        spears[k].setRotation = new Vector2?(vector3 - Custom.PerpendicularVector(vector3) * 0.9f);
+                        spears[k].setRotation = bodyDir - Custom.PerpendicularVector(bodyDir) * 0.9f;
                         spears[k].ChangeOverlap(false);
                     }
                 }
@@ -245,7 +245,7 @@ namespace SelraTor
                 {
                     // Every spear shares one position: 60% of the way from the hips to the neck,
                     // pushed sideways by 7.5 times flip, so the spears stack visually.
-                    spears[l].firstChunk.MoveFromOutsideMyUpdate(eu, Vector2.Lerp(vector2, vector, 0.6f) - Custom.PerpendicularVector(vector2, vector) * 7.5f * self.flip);
+                    spears[l].firstChunk.MoveFromOutsideMyUpdate(eu, Vector2.Lerp(hipsPos, neckPos, 0.6f) - Custom.PerpendicularVector(hipsPos, neckPos) * 7.5f * self.flip);
                     spears[l].firstChunk.vel = self.owner.mainBodyChunk.vel;
                     spears[l].rotationSpeed = 0f;
                 }

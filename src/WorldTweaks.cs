@@ -31,17 +31,17 @@ namespace SelraTor
             }
             // Only rooms realized for the first time that are not shelters or gates qualify; arena
             // sessions need level items on, and with MMF the random item density must be above 0.
-            if (self.abstractRoom.firstTimeRealized && !self.abstractRoom.shelter && !self.abstractRoom.gate && self.game != null && (!self.game.IsArenaSession || self.game.GetArenaGameSession.GameTypeSetup.levelItems) && (!ModManager.MMF || (double)self.roomSettings.RandomItemDensity > 0.0))
+            if (self.abstractRoom.firstTimeRealized && !self.abstractRoom.shelter && !self.abstractRoom.gate && self.game != null && (!self.game.IsArenaSession || self.game.GetArenaGameSession.GameTypeSetup.levelItems) && (!ModManager.MMF || self.roomSettings.RandomItemDensity > 0f))
             {
                 // The count scales with area and the square of density, plus one, since the loop
                 // runs down to 0 inclusive; e.g. 50x40 tiles at density 0.5 gives 100 + 1 = 101
                 // tries.
-                for (int i = (int)((float)self.TileWidth * (float)self.TileHeight * Mathf.Pow(self.roomSettings.RandomItemDensity, 2f) / 5f); i >= 0; i--)
+                for (int i = (int)((float)self.TileWidth * self.TileHeight * Mathf.Pow(self.roomSettings.RandomItemDensity, 2f) / 5f); i >= 0; i--)
                 {
                     IntVector2 tile = self.RandomTile();
                     if (!self.GetTile(tile).Solid)
                     {
-                        bool flag = true;
+                        bool validTile = true;
                         // Outside full zero-G, a tile needs solid ground under it and its two
                         // diagonal neighbours; with MMF, a slope tile with a solid tile above is
                         // rejected.
@@ -51,83 +51,83 @@ namespace SelraTor
                             {
                                 if (!self.GetTile(tile + new IntVector2(j, -1)).Solid)
                                 {
-                                    flag = false;
+                                    validTile = false;
                                     break;
                                 }
                                 if (ModManager.MMF && self.GetTile(tile).Terrain == Room.Tile.TerrainType.Slope && self.GetTile(tile + new IntVector2(0, 1)).Solid)
                                 {
-                                    flag = false;
+                                    validTile = false;
                                     break;
                                 }
                             }
                         }
                         else if (ModManager.MMF)
                         {
-                            bool flag2 = false;
+                            bool walledSideways = false;
                             for (int k = -1; k < 2; k++)
                             {
                                 if (self.GetTile(tile + new IntVector2(k, 0)).Solid)
                                 {
-                                    flag2 = true;
+                                    walledSideways = true;
                                     break;
                                 }
                             }
-                            bool flag3 = false;
+                            bool walledVertically = false;
                             for (int l = -1; l < 2; l++)
                             {
                                 if (self.GetTile(tile + new IntVector2(0, l)).Solid)
                                 {
-                                    flag3 = true;
+                                    walledVertically = true;
                                     break;
                                 }
                             }
                             // In zero-G, a tile walled both sideways and vertically is rejected,
                             // and a tile with neither or both is kept only 10% of the time.
-                            if (flag2 && flag3)
+                            if (walledSideways && walledVertically)
                             {
-                                flag = false;
+                                validTile = false;
                             }
-                            else if (!(flag2 ^ flag3) && Random.value > 0.1f)
+                            else if (!(walledSideways ^ walledVertically) && Random.value > 0.1f)
                             {
-                                flag = false;
+                                validTile = false;
                             }
                         }
-                        if (flag)
+                        if (validTile)
                         {
                             EntityID newID = self.game.GetNewID(-self.abstractRoom.index);
                             // The game's spear spawn chance is scaled by the multiplier and
                             // divided by 10.
                             if (self.game != null && Random.value < SlugcatStats.SpearSpawnModifier(self.game.TimelinePoint, self.roomSettings.RandomItemSpearChance) * Main.SpearSpawnMultiplier / 10f)
                             {
-                                AbstractPhysicalObject abstractPhysicalObject = new AbstractSpear(self.world, null, new WorldCoordinate(self.abstractRoom.index, tile.x, tile.y, -1), newID, false);
+                                AbstractSpear spear = new AbstractSpear(self.world, null, new WorldCoordinate(self.abstractRoom.index, tile.x, tile.y, -1), newID, false);
                                 // Special types are exclusive and tried in order (explosive, then
                                 // electric, fire, poison), so each later chance only applies when
                                 // the earlier rolls fail.
                                 if (Random.value < Main.ExplosiveChance)
                                 {
-                                    (abstractPhysicalObject as AbstractSpear).explosive = true;
+                                    spear.explosive = true;
                                 }
                                 else if (ModManager.DLCShared)
                                 {
                                     if (Random.value < Main.ElectricChance)
                                     {
-                                        (abstractPhysicalObject as AbstractSpear).electric = true;
+                                        spear.electric = true;
                                         if (Random.value < 0.7f)
                                         {
-                                            (abstractPhysicalObject as AbstractSpear).electricCharge = 3;
+                                            spear.electricCharge = 3;
                                         }
                                     }
                                     else if (Random.value < Main.FireChance)
                                     {
-                                        (abstractPhysicalObject as AbstractSpear).hue = Random.value;
+                                        spear.hue = Random.value;
                                     }
                                     else if (Random.value < Main.PoisonChance)
                                     {
-                                        (abstractPhysicalObject as AbstractSpear).poison = Mathf.Lerp(0.5f, 1f, Random.value);
-                                        (abstractPhysicalObject as AbstractSpear).poisonHue = Random.value;
+                                        spear.poison = Mathf.Lerp(0.5f, 1f, Random.value);
+                                        spear.poisonHue = Random.value;
                                     }
                                 }
-                                self.abstractRoom.AddEntity(abstractPhysicalObject);
+                                self.abstractRoom.AddEntity(spear);
                             }
                         }
                     }

@@ -71,24 +71,24 @@ namespace SelraTor
         /* Returns the slugcat palette type as an item */
         public static int SlugcatWorldType(SlugcatStats.Name slugcat)
         {
-            string[] text;
+            string[] lines;
             if (File.Exists(AssetManager.ResolveFilePath("util/slugcats.txt")))
             {
-                text = File.ReadAllLines(AssetManager.ResolveFilePath("util/slugcats.txt"));
+                lines = File.ReadAllLines(AssetManager.ResolveFilePath("util/slugcats.txt"));
             }
             else
             {
-                text = null;
+                lines = null;
             }
-            if (text != null)
+            if (lines != null)
             {
-                for (int i = 0; i < text.Length; i++)
+                for (int i = 0; i < lines.Length; i++)
                 {
                     // Each line is read as "name : palette"; only the text before the first " : "
                     // is compared with the slugcat's value.
-                    if (Regex.Split(text[i], " : ")[0] == slugcat?.value)
+                    if (Regex.Split(lines[i], " : ")[0] == slugcat?.value)
                     {
-                        string result = Regex.Split(text[i], " : ")[1];
+                        string result = Regex.Split(lines[i], " : ")[1];
                         // Unknown palette names map to 1, "NoPalette" to -1, and 0 means the file
                         // is missing or has no line for this slugcat.
                         switch (result)
