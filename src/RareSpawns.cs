@@ -982,37 +982,37 @@ namespace SelraTor
                 float x = self.mouse.iVars.color.hue;
                 float y = self.mouse.iVars.color.saturation;
                 float z = self.mouse.iVars.color.lightness;
-                HSLColor hslcolor;
+                HSLColor hslColor;
                 if (abberationRoll < AlbinoChance)
                 {
                     // Albino mice flicker toward pale and less saturated. Charging and a low
                     // battery fade them toward a lightness of 0.9, not the dark 0.1 the other
                     // branch uses.
-                    hslcolor = new HSLColor(x, y - self.flicker * (y / 1.5f), z + self.flicker * 0.3f);
+                    hslColor = new HSLColor(x, y - self.flicker * (y / 1.5f), z + self.flicker * 0.3f);
                     if (self.charging > 0f)
                     {
-                        hslcolor = HSLColor.Lerp(hslcolor, new HSLColor(x, 0.05f, 0.9f), self.charging);
+                        hslColor = HSLColor.Lerp(hslColor, new HSLColor(x, 0.05f, 0.9f), self.charging);
                     }
                     if (self.Battery < 1f)
                     {
-                        hslcolor = HSLColor.Lerp(hslcolor, new HSLColor(x, 0f, 0.9f), 1f - self.Battery);
+                        hslColor = HSLColor.Lerp(hslColor, new HSLColor(x, 0f, 0.9f), 1f - self.Battery);
                     }
                 }
                 else
                 {
-                    hslcolor = new HSLColor(x, y - self.flicker * (y / 3f), z + self.flicker * (z / 1.8f));
+                    hslColor = new HSLColor(x, y - self.flicker * (y / 3f), z + self.flicker * (z / 1.8f));
                     if (self.charging > 0f)
                     {
-                        hslcolor = HSLColor.Lerp(hslcolor, new HSLColor(x, 0.05f, 0.1f), self.charging);
+                        hslColor = HSLColor.Lerp(hslColor, new HSLColor(x, 0.05f, 0.1f), self.charging);
                     }
                     if (self.Battery < 1f)
                     {
-                        hslcolor = HSLColor.Lerp(hslcolor, new HSLColor(x, 0f, 0.1f), 1f - self.Battery);
+                        hslColor = HSLColor.Lerp(hslColor, new HSLColor(x, 0f, 0.1f), 1f - self.Battery);
                     }
                 }
                 UnityEngine.Random.state = state;
                 // Lit rooms darken the body by up to 60%.
-                return UnityEngine.Color.Lerp(hslcolor.rgb, self.blackColor, self.litRoom * 0.6f);
+                return UnityEngine.Color.Lerp(hslColor.rgb, self.blackColor, self.litRoom * 0.6f);
             }
             else
             {
@@ -1050,22 +1050,22 @@ namespace SelraTor
                 float z = self.mouse.iVars.color.lightness / 2f;
                 // Restored early because nothing after this point draws random values.
                 UnityEngine.Random.state = state;
-                HSLColor hslcolor = new HSLColor(x, y, z * (1f - self.flicker));
+                HSLColor hslColor = new HSLColor(x, y, z * (1f - self.flicker));
                 if (self.charging > 0f)
                 {
                     // Charging first moves the accent toward black over the first 0.3 of charge,
                     // then toward mid lightness over the rest.
-                    hslcolor = HSLColor.Lerp(hslcolor, new HSLColor(self.mouse.iVars.color.hue, UnityEngine.Mathf.Clamp(self.charging, 0f, 1f), 0f), UnityEngine.Mathf.InverseLerp(0f, 0.3f, self.charging));
+                    hslColor = HSLColor.Lerp(hslColor, new HSLColor(self.mouse.iVars.color.hue, UnityEngine.Mathf.Clamp(self.charging, 0f, 1f), 0f), UnityEngine.Mathf.InverseLerp(0f, 0.3f, self.charging));
                     if (self.charging > 0.3f)
                     {
-                        hslcolor = HSLColor.Lerp(hslcolor, new HSLColor(self.mouse.iVars.color.hue, UnityEngine.Mathf.Clamp(self.charging, 0f, 1f), 0.5f), UnityEngine.Mathf.InverseLerp(0.3f, 1f, self.charging));
+                        hslColor = HSLColor.Lerp(hslColor, new HSLColor(self.mouse.iVars.color.hue, UnityEngine.Mathf.Clamp(self.charging, 0f, 1f), 0.5f), UnityEngine.Mathf.InverseLerp(0.3f, 1f, self.charging));
                     }
                 }
                 if (self.Battery < 1f)
                 {
-                    hslcolor = HSLColor.Lerp(hslcolor, new HSLColor(self.mouse.iVars.color.hue, 0.6f, 0.08f), 1f - self.Battery);
+                    hslColor = HSLColor.Lerp(hslColor, new HSLColor(self.mouse.iVars.color.hue, 0.6f, 0.08f), 1f - self.Battery);
                 }
-                return UnityEngine.Color.Lerp(hslcolor.rgb, self.blackColor, self.litRoom * 0.7f);
+                return UnityEngine.Color.Lerp(hslColor.rgb, self.blackColor, self.litRoom * 0.7f);
             }
             else
             {
@@ -1862,14 +1862,14 @@ namespace SelraTor
             {
                 // The same leaf base colour the game uses: black blended toward the mimic colour.
                 UnityEngine.Color leafColor = UnityEngine.Color.Lerp(self.blackColor, self.mimicColor, UnityEngine.Mathf.Lerp(self.lastLookLikeAPole, self.lookLikeAPole, timeStacker));
-                HSLColor hSLColor = new HSLColor(UnityEngine.Random.value, 1f, UnityEngine.Mathf.Lerp(0.4f, 0.5f, UnityEngine.Random.value));
+                HSLColor hslColor = new HSLColor(UnityEngine.Random.value, 1f, UnityEngine.Mathf.Lerp(0.4f, 0.5f, UnityEngine.Random.value));
                 for (int i = 0; i < self.leafPairs; i++)
                 {
                     // Very colourful plants roll a new hue for each leaf pair; the others use one
                     // hue for all of them.
                     if (colorRoll < VeryColorfulChance)
                     {
-                        hSLColor = new HSLColor(UnityEngine.Random.value, 1f, UnityEngine.Mathf.Lerp(0.4f, 0.5f, UnityEngine.Random.value));
+                        hslColor = new HSLColor(UnityEngine.Random.value, 1f, UnityEngine.Mathf.Lerp(0.4f, 0.5f, UnityEngine.Random.value));
                     }
                     for (int j = 0; j < 2; j++)
                     {
@@ -1879,7 +1879,7 @@ namespace SelraTor
                             // The decorations fade back toward the leaf colour over the second
                             // half of the decorated pairs. The first half, rounded down by integer
                             // division, stays fully coloured.
-                            sLeaser.sprites[self.LeafDecorationSprite(i, j)].color = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(hSLColor.hue, hSLColor.saturation, hSLColor.lightness), leafColor, UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(self.decoratedLeafPairs / 2, self.decoratedLeafPairs, i), 0.6f));
+                            sLeaser.sprites[self.LeafDecorationSprite(i, j)].color = UnityEngine.Color.Lerp(RWCustom.Custom.HSL2RGB(hslColor.hue, hslColor.saturation, hslColor.lightness), leafColor, UnityEngine.Mathf.Pow(UnityEngine.Mathf.InverseLerp(self.decoratedLeafPairs / 2, self.decoratedLeafPairs, i), 0.6f));
                         }
                     }
                 }
